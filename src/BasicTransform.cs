@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BasicTransform
+{
+    public Transform transform { get; set; }
+}

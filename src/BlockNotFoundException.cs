@@ -1,0 +1,6 @@
+public class BlockNotFoundException : BaseException
+{
+    public BlockNotFoundException( BlockType blockType ) : base( "Block is not available: (" + blockType + ")." )
+    {
+    }
+}

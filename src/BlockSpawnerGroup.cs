@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BlockSpawnerGroup : MonoBehaviour {
+    [HideInInspector] public BlockSpawnerView[] spawners;
+
+    private void Awake() {
+        spawners = GetComponentsInChildren<BlockSpawnerView>();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class BoatBehaviour : MonoBehaviour, IPointerDownHandler
+{
+    public void OnPointerDown(PointerEventData eventData)
+    {
+	AudioSource audio = gameObject.GetComponent<AudioSource>();
+        audio.Play();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CharacterSignBehavior : MonoBehaviour {
+	public void StartAnimation() {
+		GetComponent<Animator> ().SetTrigger ("appear");
+	}
+}

@@ -1,0 +1,7 @@
+public class DoNothingAnalyticsProvider : IAnalyticsProvider {
+    public DoNothingAnalyticsProvider () { }
+
+    public void LogEvent (AnalyticsEvent analyticsEvent) {
+        // Does absolutely nothing
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using UniRx;
+
+public class GetBuilderState : UseCase<BuilderState, Object>
+{
+    private LoadGameState loadGameState;
+
+    public GetBuilderState(LoadGameState loadGameState)
+    {
+        this.loadGameState = loadGameState;
+    }
+
+    public override IObservable<BuilderState> BuildUseCase(Object obj = null)
+    {
+        return loadGameState.BuildUseCase()
+            .Select(gameState => GetState(gameState));
+    }
+
+    public BuilderState GetState(GameState gameState)
+    {
+        return gameState.IsFirstLevelFinished()
+            ? gameState.BuilderHighlighted ? BuilderState.NEW : BuilderState.OPENED
+            : BuilderState.LOCKED;
+    }
+}

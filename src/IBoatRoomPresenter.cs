@@ -1,0 +1,9 @@
+/// <summary>
+/// Receives boat room input: two back buttons and clicks on objects, which arrive by name.
+/// </summary>
+public interface IBoatRoomPresenter : IPresenter<IBoatRoomView>
+{
+    void OnBackToArchipelagoButtonPressed();
+    void OnObjectCliked(string objectName);
+    void OnBackToRoomButtonPressed();
+}

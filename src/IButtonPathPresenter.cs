@@ -1,0 +1,7 @@
+/// <summary>
+/// Presenter contract for a button path, notified when its button is pressed.
+/// </summary>
+public interface IButtonPathPresenter : IPresenter<IButtonPathView>
+{
+    void NotifyButtonPressed();
+}

@@ -1,0 +1,11 @@
+/*
+ * Totem storage: gets a totem by index and user id, and sets one by id.
+ */
+using UniRx;
+
+public interface ITotemDataSource
+{
+    IObservable<Totem> GetTotem(int totemIndex, int userId);
+
+    IObservable<Totem> SetTotem(int id, Totem totem);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Presenter contract for the win popup that handles the back press.
+/// </summary>
+public interface IWinPopupPresenter : IPresenter<IWinPopupView>
+{
+    void OnBackPressed();
+}

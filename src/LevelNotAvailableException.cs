@@ -1,0 +1,6 @@
+public class LevelNotAvailableException : BaseException
+{
+	public LevelNotAvailableException( int level ) : base( "Level is not available: " + level )
+	{
+	}
+}

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LevelsAssets : MonoBehaviour
+{
+	[SerializeField] private TextAsset l1;
+	[SerializeField] private TextAsset l2;
+	[SerializeField] private TextAsset l3;
+	[SerializeField] private TextAsset l4;
+	[SerializeField] private TextAsset l5;
+	[SerializeField] private TextAsset l6;
+	[SerializeField] private TextAsset l7;
+	[SerializeField] private TextAsset l8;
+	[SerializeField] private TextAsset l9;
+	[SerializeField] private TextAsset l10;
+	[SerializeField] private TextAsset l11;
+    [SerializeField] private TextAsset l12;
+    [SerializeField] private TextAsset l13;
+    [SerializeField] private TextAsset l14;
+    [SerializeField] private TextAsset l15;
+    [SerializeField] private TextAsset l16;
+    [SerializeField] private TextAsset l17;
+    [SerializeField] private TextAsset l18;
+    [SerializeField] private TextAsset l19;
+    [SerializeField] private TextAsset l20;
+    [SerializeField] private TextAsset l21;
+    [SerializeField] private TextAsset l22;
+    [SerializeField] private TextAsset l23;
+    [SerializeField] private TextAsset l24;
+    [SerializeField] private TextAsset l25;
+    [SerializeField] private TextAsset l26;
+    [SerializeField] private TextAsset l27;
+    [SerializeField] private TextAsset l28;
+    [SerializeField] private TextAsset l29;
+    [SerializeField] private TextAsset l30;
+    [SerializeField] private TextAsset l31;
+    [SerializeField] private TextAsset l32;
+    [SerializeField] private TextAsset l33;
+    [SerializeField] private TextAsset l34;
+    [SerializeField] private TextAsset l35;
+    [SerializeField] private TextAsset l36;
+    [SerializeField] private TextAsset l37;
+    [SerializeField] private TextAsset l38;
+    [SerializeField] private TextAsset l39;
+    [SerializeField] private TextAsset l40;
+    [SerializeField] private TextAsset l41;
+
+    public List<string> GetLevels()
+	{
+		var levels = new List<string>();
+		levels.Add(l1.text);
+		levels.Add(l2.text);
+		levels.Add(l3.text);
+		levels.Add(l4.text);
+		levels.Add(l5.text);
+		levels.Add(l6.text);
+		levels.Add(l7.text);
+		levels.Add(l8.text);
+		levels.Add(l9.text);
+		levels.Add(l10.text);
+		levels.Add(l11.text);
+        levels.Add(l12.text);
+        levels.Add(l13.text);
+        levels.Add(l14.text);
+        levels.Add(l15.text);
+        levels.Add(l16.text);
+        levels.Add(l17.text);
+        levels.Add(l18.text);
+        levels.Add(l19.text);
+        levels.Add(l20.text);
+        levels.Add(l21.text);
+        levels.Add(l22.text);
+        levels.Add(l23.text);
+        levels.Add(l24.text);
+        levels.Add(l25.text);
+        levels.Add(l26.text);
+        levels.Add(l27.text);
+        levels.Add(l28.text);
+        levels.Add(l29.text);
+        levels.Add(l30.text);
+        levels.Add(l31.text);
+        levels.Add(l32.text);
+        levels.Add(l33.text);
+        levels.Add(l34.text);
+        levels.Add(l35.text);
+        levels.Add(l36.text);
+        levels.Add(l37.text);
+        levels.Add(l38.text);
+        levels.Add(l39.text);
+        levels.Add(l40.text);
+        levels.Add(l41.text);
+        return levels;
+	}
+}

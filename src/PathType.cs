@@ -1,0 +1,13 @@
+/// <summary>
+/// Path kinds: seven island looks, then special tiles that share names and order with TerrainType
+/// from SHORTCUT1 onwards, five positions higher. For example, QUICKSAND is 12 here and 7 in
+/// TerrainType.
+/// </summary>
+public enum PathType
+{
+    FOREST, SNOW, DESERT, ROCK, BIGTREES, SAVANNAH, VOLCANO, SHORTCUT1, SHORTCUT2,
+    SHORTCUT3, SHORTCUT4, SHORTCUT5, QUICKSAND, BUTTON1, LOCK1, BUTTON2, LOCK2, BUTTON3, LOCK3,
+    CROCRO_OBSTACLE0, CROCRO_OBSTACLE1, CROCRO_OBSTACLE2, LISA_OBSTACLE0, LISA_OBSTACLE1, LISA_OBSTACLE2,
+    BOBBY_OBSTACLE0, BOBBY_OBSTACLE1, BOBBY_OBSTACLE2, COOKI_OBSTACLE0, COOKI_OBSTACLE1, COOKI_OBSTACLE2,
+    MOVING_BOARD,
+}

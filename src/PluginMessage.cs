@@ -1,0 +1,7 @@
+/// <summary>
+/// Messages the plugin wrapper can show; BackTwice is the only value.
+/// </summary>
+public enum PluginMessage
+{
+    BackTwice
+}

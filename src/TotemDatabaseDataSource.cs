@@ -1,0 +1,63 @@
+using System;
+using UniRx;
+
+public class TotemDatabaseDataSource : ITotemDataSource {
+    private const string totemFinishedKey = "totem_finished_";
+    private const string chestOpenedKey = "chest_opened";
+    private const string timesLoadedKey = "times_loaded_";
+
+    private IDatabaseWrapper database;
+
+    public TotemDatabaseDataSource (IDatabaseWrapper database) {
+        this.database = database;
+    }
+
+    public IObservable<Totem> GetTotem (int levelIndex, int id) {
+        string levelFinishedKey = CreateKey (totemFinishedKey, id, levelIndex);
+        string levelChestKey = CreateKey (chestOpenedKey, id, levelIndex);
+        string timesLoadedKey = CreateKey (TotemDatabaseDataSource.timesLoadedKey, id, levelIndex);
+
+        bool levelFinished;
+        bool chestOpened;
+        int timesLoaded;
+
+        if (database.HasKey (levelFinishedKey)) {
+            levelFinished = database.GetBool (levelFinishedKey);
+            chestOpened = database.GetBool (levelChestKey);
+            timesLoaded = database.GetInt (timesLoadedKey);
+        } else {
+            levelFinished = false;
+            chestOpened = false;
+            timesLoaded = 0;
+            CreateEmptyTotem (levelFinishedKey, levelChestKey, timesLoadedKey);
+        }
+
+        Totem totem = new Totem (levelIndex, levelFinished, chestOpened, timesLoaded);
+        return Observable.Return (totem);
+    }
+
+    public IObservable<Totem> SetTotem (int id, Totem totem) {
+        return Observable.CreateSafe<Totem> ((observer) => {
+            string levelFinishedKey = CreateKey (totemFinishedKey, id, totem.LevelIndex);
+            string levelChestKey = CreateKey (chestOpenedKey, id, totem.LevelIndex);
+            string timesLoadedKey = CreateKey (TotemDatabaseDataSource.timesLoadedKey, id, totem.LevelIndex);
+
+            database.SetBool (levelFinishedKey, totem.Finished);
+            database.SetBool (levelChestKey, totem.ChestOpened);
+            database.SetInt (timesLoadedKey, totem.TimesLoaded);
+            database.Save ();
+            return Disposable.Empty;
+        });
+    }
+
+    private string CreateKey (string baseKey, int id, int level) {
+        return $"{baseKey}{id}_level_{level}";
+    }
+
+    private void CreateEmptyTotem (string keyFinished, string keyOpened, string keyTimesLoaded) {
+        database.SetBool (keyFinished, false);
+        database.SetBool (keyOpened, false);
+        database.SetInt (keyTimesLoaded, 0);
+        database.Save ();
+    }
+}
