@@ -16,7 +16,7 @@ public class BasePluginWrapper : IPluginWrapper
   {
     switch (whichMessage)
     {
-      case PluginMessage.BACK_AGAIN:
+      case PluginMessage.BackTwice:
         Debug.Log("You need to press back twice!");
         break;
       default:

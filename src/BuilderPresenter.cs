@@ -98,7 +98,7 @@ public class BuilderPresenter : IBuilderPresenter
         {
             for (int j = 0; j < width; j++)
             {
-                var type = grid[i, j] ? TerrainType.PATH : TerrainType.WALL;
+                var type = grid[i, j] ? TerrainType.PATH : TerrainType.BLOCKED;
                 level.map.Set(i, j, new TerrainItem(type, PathType.FOREST));
             }
         }

@@ -17,6 +17,10 @@ public class BusConnection<T> : IBusConnection<T> {
         bus.Subscribe (observer).AddTo (disposables);
     }
 
+    public void Subscribe (System.Action<T> onNext) {
+        Subscribe (Observer.Create<T> (onNext));
+    }
+
     public void Dispose () {
         if (!disposables.IsDisposed) {
             disposables.Dispose ();

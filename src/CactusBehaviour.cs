@@ -2,7 +2,6 @@
  * Fires the Animator's Click trigger whenever a pointer presses this object, using the Animator
  * cached in Start.
  */
-using EasyUi.PopupMenu;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

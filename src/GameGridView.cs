@@ -126,7 +126,7 @@ public class GameGridView : MonoBehaviourView, IGameGridView
 
     public void PositionCharacter(CharacterType character, int whichLine, int whichColumn)
     {
-        var characterGameObject = GameCharacterView.Create(charactersPrefab, whichColumn, -whichLine, transform, character, CHARACTER_AND_GOAL_Y);
+        GameCharacterView.Create(charactersPrefab, whichColumn, -whichLine, transform, character, CHARACTER_AND_GOAL_Y);
     }
 
     public void PositionGoal(int levelIndex, int whichLine, int whichColumn)

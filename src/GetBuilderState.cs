@@ -19,7 +19,7 @@ public class GetBuilderState : UseCase<BuilderState, Object>
     public BuilderState GetState(GameState gameState)
     {
         return gameState.IsFirstLevelFinished()
-            ? gameState.BuilderHighlighted ? BuilderState.NEW : BuilderState.OPENED
-            : BuilderState.LOCKED;
+            ? gameState.BuilderHighlighted ? BuilderState.NEW : BuilderState.REGULAR
+            : BuilderState.HIDDEN;
     }
 }

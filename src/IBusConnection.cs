@@ -8,5 +8,6 @@ public interface IBusConnection<T> : System.IDisposable
 {
     void Publish(T publication = default(T));
     void Subscribe(IObserver<T> observer);
+    void Subscribe(System.Action<T> onNext);
     IObservable<T> GetObservable();
 }

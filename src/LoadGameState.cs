@@ -1,6 +1,5 @@
 using System;
 using UniRx;
-using UniRx.Diagnostics;
 
 public class LoadGameState : UseCase<GameState, object> {
     private IGameStateRepository gameStateRepository;

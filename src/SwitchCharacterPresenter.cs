@@ -1,7 +1,4 @@
 using System;
-using Claw;
-using Claw.Common;
-using Claw.Model;
 using UniRx;
 
 public class SwitchCharacterPresenter : ISwitchCharacterPresenter

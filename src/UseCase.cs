@@ -11,6 +11,10 @@ public abstract class UseCase<T, Param> : System.IDisposable {
         }), parameters);
     }
 
+    public void Run (System.Action<T> onNext, Param parameters = default (Param)) {
+        Run (Observer.Create<T> (onNext), parameters);
+    }
+
     public virtual void Run (IObserver<T> observer, Param parameters = default (Param)) {
         if (observer != null) {
             disposables.Add (BuildUseCase (parameters).Subscribe (observer));

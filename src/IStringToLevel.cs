@@ -1,0 +1,3 @@
+public interface IStringToLevel : IMapper<string, Level>
+{
+}

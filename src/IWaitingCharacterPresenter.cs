@@ -1,0 +1,3 @@
+public interface IWaitingCharacterPresenter : IPresenter<IWaitingCharacterView>
+{
+}
