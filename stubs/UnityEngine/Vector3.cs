@@ -110,45 +110,12 @@ namespace UnityEngine
             return current + toTarget / distance * maxDistanceDelta;
         }
 
-        /// <summary>
-        /// Critically damped spring toward target that reaches it in about smoothTime seconds,
-        /// stepping by Time.deltaTime; the velocity is kept by the caller between frames.
-        /// </summary>
+        /// <summary>Mathf.SmoothDamp on each component.</summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-        }
-
-        internal static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            if (deltaTime <= 0f)
-            {
-                return current;
-            }
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float step = omega * deltaTime;
-            float decay = 1f / (1f + step + 0.48f * step * step + 0.235f * step * step * step);
-
-            Vector3 offset = current - target;
-            float maxOffset = maxSpeed * smoothTime;
-            if (offset.sqrMagnitude > maxOffset * maxOffset)
-            {
-                offset = offset.normalized * maxOffset;
-            }
-            Vector3 clampedTarget = current - offset;
-
-            Vector3 temp = (currentVelocity + offset * omega) * deltaTime;
-            currentVelocity = (currentVelocity - temp * omega) * decay;
-            Vector3 result = clampedTarget + (offset + temp) * decay;
-
-            // Do not overshoot: if the step crossed the original target, stop on it.
-            if (Dot(target - current, result - target) > 0f)
-            {
-                result = target;
-                currentVelocity = zero;
-            }
-            return result;
+            return new Vector3(Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime),
+                Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime),
+                Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
