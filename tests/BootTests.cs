@@ -18,4 +18,15 @@ public class BootTests
         Assert.Equal(new[] { "start" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
     }
+
+    [Fact]
+    public void WithAllTotemsFinishedTheBootLoadsTheFinalStartScene()
+    {
+        Host.NewWorld("boot");
+        for (var i = 1; i <= Totem.NUMBER_OF_TOTEMS; i++) PlayerPrefs.SetInt("totem_finished_0_level_" + i, 1);
+        PlayerPrefs.Save();
+        Boot();
+        Assert.Equal(new[] { "StartAfterGameFinished" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
 }
