@@ -112,6 +112,8 @@ namespace UnityEngine
         {
             object mapped;
             if (value is Object && map.TryGetValue(value, out mapped)) return mapped;
+            // Listeners added at run time (AddListener) are not serialized: a copy's event starts without them.
+            if (value is Events.UnityEvent) return Activator.CreateInstance(value.GetType());
             if (value is Array)
             {
                 var array = (Array)((Array)value).Clone();
