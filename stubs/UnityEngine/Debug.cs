@@ -5,8 +5,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        /// <summary>The stand-in plays a development build.</summary>
-        public static bool isDebugBuild { get { return true; } }
+        /// <summary>The stand-in plays a development build unless a host clears StandInDebugBuild (reset with the world).</summary>
+        public static bool isDebugBuild { get { return StandInDebugBuild; } }
+        public static bool StandInDebugBuild = true;
 
         public static void Log(object message)
         {

@@ -54,7 +54,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return StandInPlatform; } }
+        /// <summary>Stand-in host: the platform played, a desktop player unless a host sets another (reset with the world).</summary>
+        public static RuntimePlatform StandInPlatform = RuntimePlatform.LinuxPlayer;
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
