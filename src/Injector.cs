@@ -7,9 +7,9 @@ public class Injector : MonoBehaviour, IInjector
 
     private IPluginWrapper _pluginWrapper;
     private AndroidPluginWrapper _androidPluginWrapper;
-    private ILevelRepository _levelRepository;
-    private IGameStateRepository _gameStateRepository;
-    private ITotemRepository _totemRepository;
+    private static ILevelRepository _levelRepository;
+    private static IGameStateRepository _gameStateRepository;
+    private static ITotemRepository _totemRepository;
 
     private readonly Bus<CharacterMovement> movementUnderExecutionBus = new Bus<CharacterMovement>();
     private readonly Bus<CharacterType> switchCharacterBus = new Bus<CharacterType>();

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -29,6 +30,9 @@ public static class Host
         StandIn.Reset(scene);
         LoadedScenes.Clear();
         builders.Clear();
+        // The Injector's repositories outlive a scene load in static fields; a fresh world starts them empty.
+        foreach (var field in new[] { "_levelRepository", "_gameStateRepository", "_totemRepository" })
+            typeof(Injector).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     }
 
