@@ -60,7 +60,7 @@ namespace UnityEngine
 
         private static Transform RootOf(Object o) { return o is GameObject ? ((GameObject)o).transform : ((Component)o).transform; }
 
-        // Copies the GameObject tree and its components' fields; references inside the tree point at the copies.
+        // Copies the GameObject tree and its components' fields; references inside the tree point at the copies. The copies then awake.
         private static Object Clone(Object original, Transform parent, object unused)
         {
             var source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
@@ -72,6 +72,7 @@ namespace UnityEngine
                 copy.transform.SetParent(parent, false);
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
+                foreach (var c in map.Values.OfType<Behaviour>()) StandIn.Added(c);
             });
             return (Object)map[original];
         }
