@@ -80,7 +80,7 @@ public class BlockView : CommandLineDraggableBehaviour, IBlockView, IDropHandler
         IAttachableBlockView attachableBlockView = eventData.pointerDrag.GetComponent<IAttachableBlockView>();
 
         if (attachableBlockView != null) {
-            presenter.OnAttachableBlockDropped(attachableBlockView);
+            presenter.SocketAttachedTo.OnAttachableAttached(attachableBlockView);
         } else {
             IBlockView blockView = eventData.pointerDrag.GetComponent<IBlockView>();
 

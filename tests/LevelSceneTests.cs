@@ -44,4 +44,22 @@ public class LevelSceneTests
         Assert.True(scene.Play.interactable);
         Assert.Empty(StandIn.Exceptions);
     }
+
+    [Fact]
+    public void J7_BlocksGoIntoSocketsModifiersOntoBlocksSpacersReorderAndElsewhereRemoves()
+    {
+        Host.NewWorld("level9");
+        var scene = LevelScene.Build(9);
+        StandIn.Run(15);
+        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(0));
+        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
+        Drag(scene.Spawner(BlockType.CROCRO_ABILITY).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(1).GetAttachedBlock());
+        Assert.Equal("RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 3));
+        Drag(scene.Spawner(BlockType.UP).GetComponentInChildren<BlockView>(), scene.SocketAt(0).transform.parent.Find("Spacer"));
+        Drag(scene.Spawner(BlockType.LEFT).GetComponentInChildren<BlockView>(), null);
+        Assert.Equal("UP RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 4));
+        Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { BlockType.UP, BlockType.DOWN, BlockType.LEFT, BlockType.RIGHT, BlockType.CROCRO_ABILITY }
+            .Select(type => scene.Spawner(type).transform.childCount));
+        Assert.Empty(StandIn.Exceptions);
+    }
 }
