@@ -35,6 +35,8 @@ public class LevelScene
             foreach (var type in Level.BLOCKS) spawner(simple, type);
             var full = Host.Child(canvas.transform, "FullSpawners", typeof(RectTransform));
             foreach (var type in Level.ALL_BLOCKS.Skip(1)) spawner(full, type);
+            simple.SetActive(false); // the command line shows one of the two
+            full.SetActive(false);
             s.Play = Host.Child(canvas.transform, "Play").AddComponent<Button>();
             s.Play.onClick.AddListener(line.OnPlayClicked);
             var ball = Host.Child(canvas.transform, "BouncingBall", typeof(Animator));

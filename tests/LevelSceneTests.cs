@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -60,6 +61,63 @@ public class LevelSceneTests
         Assert.Equal("UP RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 4));
         Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { BlockType.UP, BlockType.DOWN, BlockType.LEFT, BlockType.RIGHT, BlockType.CROCRO_ABILITY }
             .Select(type => scene.Spawner(type).transform.childCount));
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J8_PlayRunsTheProgramThroughWalkBridgeAndShortcutThenALossResetsCharacterAndCommandLine()
+    {
+        Host.NewWorld("level12");
+        var scene = LevelScene.Build(12);
+        StandIn.Run(15);
+        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(0));
+        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
+        Drag(scene.Spawner(BlockType.CROCRO_ABILITY).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(1).GetAttachedBlock());
+        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(2));
+        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(3));
+        var moves = new List<string>();
+        scene.Injector.MovementUnderExecutionBus.Subscribe(m => moves.Add(m.Command + "@" + m.EndPosition.line + "," + m.EndPosition.column));
+        scene.Play.onClick.Invoke();
+        StandIn.Run(8);
+        Assert.Equal("WALK@0,1 CROCRO_FIX_BRIDGE@1,1 WALK@2,1 SHORTCUT@1,3 WALK@1,4 LOST@1,4", string.Join(" ", moves));
+        var character = Object.FindObjectOfType<GameCharacterView>();
+        Assert.Equal(new Vector3(4, 0.15f, -1), character.transform.localPosition);
+        Assert.True(scene.CharacterEvents.GetComponent<Animator>().GetBool("Lose"));
+        var bridge = Object.FindObjectOfType<CharacterObstacleView>().GetComponent<Animator>();
+        Assert.True(bridge.GetBool("Unlock"));
+        // No animation runs on the stand-in: the test calls the events the lose and spawn animations would.
+        scene.CharacterEvents.OnDeathAnimationEnd();
+        StandIn.Run(1);
+        scene.CharacterEvents.OnSpawnAnimationEnd();
+        StandIn.Run(1);
+        Assert.Equal(new Vector3(0, 0.15f, 0), character.transform.localPosition);
+        Assert.Equal("RESTART END", string.Join(" ", moves.Skip(6).Select(m => m.Split('@')[0])));
+        Assert.Equal("RIGHT DOWN+CROCRO_ABILITY DOWN RIGHT EMPTY", Program(scene, 5));
+        Assert.True(bridge.GetBool("Lock"));
+        Assert.True(scene.Play.interactable);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J9_AWinFinishesTheTotemEnablesTheNextSavesAndThePopupLeadsToTheMap()
+    {
+        Host.NewWorld("level1");
+        var scene = LevelScene.Build(1);
+        StandIn.Run(15);
+        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
+        scene.Play.onClick.Invoke();
+        StandIn.Run(5);
+        scene.CharacterEvents.OnWinAnimationEnd(); // as the win animation would
+        StandIn.Run(3);
+        Assert.True(scene.WinContainer.activeSelf);
+        GameState saved = null;
+        Host.Injector().LoadGameState.Run(state => saved = state);
+        Assert.True(saved.GetTotemAt(1).Finished);
+        Assert.True(saved.GetTotemAt(2).Enabled);
+        Assert.True(saved.BuilderHighlighted);
+        scene.WinBack.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
     }
 }
