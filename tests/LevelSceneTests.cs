@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelSceneTests
@@ -118,6 +119,30 @@ public class LevelSceneTests
         scene.WinBack.onClick.Invoke();
         StandIn.Run(1);
         Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J10_TheButtonCyclesTheUnlockedCharactersSavesTheChoiceAndLetsUnlockedWaitersLeave()
+    {
+        Host.NewWorld("level11");
+        var scene = LevelScene.Build(11);
+        for (var i = 1; i <= 10; i++) scene.Injector.SetTotemFinished.Run(i);
+        StandIn.Run(15);
+        var button = GameObject.Find("CrocroLisa").GetComponent<Button>();
+        Assert.True(button.interactable);
+        Assert.Equal(new[] { "WaitingBOBBY", "WaitingCOOKI" }, Object.FindObjectsOfType<WaitingCharacterView>().Select(w => w.name));
+        var character = Object.FindObjectOfType<GameCharacterView>();
+        button.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.True(character.transform.Find("lisa").gameObject.activeSelf);
+        Assert.False(character.transform.Find("crocro").gameObject.activeSelf);
+        CharacterType saved = CharacterType.CROCRO;
+        Host.Injector().LoadCharacter.Run(c => saved = c);
+        Assert.Equal(CharacterType.LISA, saved);
+        button.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.True(character.transform.Find("crocro").gameObject.activeSelf);
         Assert.Empty(StandIn.Exceptions);
     }
 }
