@@ -1,4 +1,7 @@
+using System;
+using Object = UnityEngine.Object;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -143,6 +146,43 @@ public class LevelSceneTests
         button.onClick.Invoke();
         StandIn.Run(1);
         Assert.True(character.transform.Find("crocro").gameObject.activeSelf);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J11_EscapeShowsTheBackTwiceMessageAndASecondOneWithinTheIntervalLeavesToTheMap()
+    {
+        Host.NewWorld("level2");
+        LevelScene.Build(2);
+        StandIn.Run(3);
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Input.StandInPressKey(KeyCode.Escape);
+            StandIn.Run(3); // past the 2 s interval: the next Escape counts as a first one again
+            Input.StandInPressKey(KeyCode.Escape);
+            StandIn.Run(1);
+        }
+        finally { Console.SetOut(console); }
+        Assert.Equal(2, log.ToString().Split('\n').Count(line => line.Contains("press back twice")));
+        Assert.Empty(Host.LoadedScenes);
+        Input.StandInPressKey(KeyCode.Escape);
+        StandIn.Run(1);
+        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J11_TheSoftBackButtonLeavesAtOnce()
+    {
+        Host.NewWorld("level2");
+        var scene = LevelScene.Build(2);
+        StandIn.Run(3);
+        scene.SoftBack.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
     }
 }
