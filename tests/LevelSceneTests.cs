@@ -29,6 +29,17 @@ public class LevelSceneTests
             .Select(b => b.blockType + (b.modifier == BlockType.EMPTY ? "" : "+" + b.modifier)));
     }
 
+    // Drags each block into its socket, then its modifier (after '+') onto it: "RIGHT", "DOWN+CROCRO_ABILITY", ...
+    private static void Compose(LevelScene scene, params string[] program)
+    {
+        for (var i = 0; i < program.Length; i++)
+        {
+            var types = program[i].Split('+').Select(name => (BlockType)Enum.Parse(typeof(BlockType), name)).ToArray();
+            Drag(scene.Spawner(types[0]).GetComponentInChildren<BlockView>(), scene.SocketAt(i));
+            if (types.Length > 1) Drag(scene.Spawner(types[1]).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(i).GetAttachedBlock());
+        }
+    }
+
     [Fact]
     public void J6_IntroShowsTotemCharacterAndGridThenTheTutorialFillsAllButThePlayersSocket()
     {
@@ -74,11 +85,7 @@ public class LevelSceneTests
         Host.NewWorld("level12");
         var scene = LevelScene.Build(12);
         StandIn.Run(15);
-        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(0));
-        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
-        Drag(scene.Spawner(BlockType.CROCRO_ABILITY).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(1).GetAttachedBlock());
-        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(2));
-        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(3));
+        Compose(scene, "RIGHT", "DOWN+CROCRO_ABILITY", "DOWN", "RIGHT");
         var moves = new List<string>();
         scene.Injector.MovementUnderExecutionBus.Subscribe(m => moves.Add(m.Command + "@" + m.EndPosition.line + "," + m.EndPosition.column));
         scene.Play.onClick.Invoke();
@@ -183,6 +190,25 @@ public class LevelSceneTests
         scene.SoftBack.onClick.Invoke();
         StandIn.Run(1);
         Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J9_AfterTheLastLevelThePopupLeadsToTheFinalStart()
+    {
+        Host.NewWorld("level41");
+        var scene = LevelScene.Build(41);
+        StandIn.Run(15);
+        Compose(scene, "RIGHT+JUMP_MODIFIER", "RIGHT+MULTIPLIER_3", "DOWN+JUMP_MODIFIER", "UP+JUMP_MODIFIER", "RIGHT",
+            "RIGHT+CROCRO_ABILITY", "DOWN+MULTIPLIER_2", "RIGHT+MULTIPLIER_3");
+        scene.Play.onClick.Invoke();
+        StandIn.Run(20);
+        scene.CharacterEvents.OnWinAnimationEnd(); // as the win animation would
+        StandIn.Run(3);
+        Assert.True(scene.WinContainer.activeSelf);
+        scene.WinBack.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.Equal(new[] { "StartAfterGameFinished" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
     }
 }
