@@ -10,8 +10,9 @@ public class LevelScene
 {
     public Injector Injector;
     public CommandLineView CommandLine;
-    public Button Play, WinBack, SoftBack, SwitchCharacter;
+    public Button Play, WinBack, SoftBack;
     public GameObject GridMask, WinContainer;
+    private static readonly string[] Names = { "crocro", "lisa", "bobby", "cooki" };
 
     /// <summary>Builds the scene and, as the map does before loading it, makes the level current (PrepareSceneForTotem).</summary>
     public static LevelScene Build(int level)
@@ -44,8 +45,7 @@ public class LevelScene
                 "injector", injector, "startPositonTransform", Host.Child(ball.transform, "Start").transform);
             var inputLock = Host.Child(canvas.transform, "InputLock");
             Host.Set(line, "playButton", s.Play, "simpleBlockSocket", Socket(false), "attachableBlockSocket", Socket(true),
-                "injector", injector, "inputLock", inputLock, "emptySpacePrefab", StandIn.Prefab("EmptySpace", go => { }),
-                "simpleBlockSpawnerArea", simple, "fullBlockSpawnerArea", full, "bouncingBall", ball,
+                "injector", injector, "inputLock", inputLock, "simpleBlockSpawnerArea", simple, "fullBlockSpawnerArea", full, "bouncingBall", ball,
                 "commandLineDisplayAnimator", line.GetComponent<Animator>());
 
             // The grid: one tile prefab per path kind, the character, the totems.
@@ -61,12 +61,9 @@ public class LevelScene
             for (var i = 1; i <= 3; i++)
                 Host.Set(grid, "buttonPathPrefab" + i, Tile<ButtonPathView>("Button" + i, "type", TerrainType.BUTTON1 + 2 * (i - 1), "injector", injector),
                     "bridgePathPrefab" + i, Tile<BridgePathView>("Bridge" + i, "buttonType", TerrainType.BUTTON1 + 2 * (i - 1), "injector", injector));
-            foreach (var name in new[] { "crocro", "lisa", "bobby", "cooki" })
-                for (var i = 0; i < 3; i++)
-                {
-                    var type = (TerrainType)Enum.Parse(typeof(TerrainType), name.ToUpper() + "_OBSTACLE" + i);
-                    Host.Set(grid, name + "PathPrefab" + i, Tile<CharacterObstacleView>(type.ToString(), "obstacleType", type, "injector", injector));
-                }
+            for (var t = TerrainType.CROCRO_OBSTACLE0; t <= TerrainType.COOKI_OBSTACLE2; t++)
+                Host.Set(grid, Names[(t - TerrainType.CROCRO_OBSTACLE0) / 3] + "PathPrefab" + (t - TerrainType.CROCRO_OBSTACLE0) % 3,
+                    Tile<CharacterObstacleView>(t.ToString(), "obstacleType", t, "injector", injector));
 
             // The game view, the character switch, the waiting characters and the win popup.
             var game = new GameObject("Game").AddComponent<GameView>();
@@ -95,6 +92,7 @@ public class LevelScene
     public CharacterAnimationEvents CharacterEvents { get { return UnityEngine.Object.FindObjectOfType<CharacterAnimationEvents>(); } }
     public SocketView SocketAt(int index) { return (SocketView)CommandLine.GetSocketAt(index); }
     public BlockSpawnerView Spawner(BlockType type) { return (BlockSpawnerView)CommandLine.GetBlockSpawner(type); }
+    public Component Block(BlockType type) { return Spawner(type).GetComponentInChildren<CommandLineDraggableBehaviour>(); }
 
     private static GameObject Tile<T>(string name, params object[] fields) where T : WalkingPathBehaviour
     {
@@ -127,7 +125,7 @@ public class LevelScene
                 "overTheShoulderVirtualCamera", Host.Child(go.transform, "OverTheShoulder").AddComponent<CinemachineVirtualCamera>(),
                 "startAnimationVirtualCamera", Host.Child(go.transform, "StartCamera").AddComponent<CinemachineVirtualCamera>(),
                 "characterSigns", Enumerable.Range(0, 4).Select(i => Host.Child(go.transform, "Sign" + i, typeof(Animator), typeof(CharacterSignBehavior))).ToArray());
-            foreach (var name in new[] { "crocro", "lisa", "bobby", "cooki" })
+            foreach (var name in Names)
             {
                 var model = Host.Child(go.transform, name, typeof(Animator), typeof(SkinnedMeshRenderer));
                 Host.Set(model.AddComponent<CharacterAnimationEvents>(), "characterParent", go);

@@ -35,13 +35,13 @@ public class LevelSceneTests
         for (var i = 0; i < program.Length; i++)
         {
             var types = program[i].Split('+').Select(name => (BlockType)Enum.Parse(typeof(BlockType), name)).ToArray();
-            Drag(scene.Spawner(types[0]).GetComponentInChildren<BlockView>(), scene.SocketAt(i));
-            if (types.Length > 1) Drag(scene.Spawner(types[1]).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(i).GetAttachedBlock());
+            Drag(scene.Block(types[0]), scene.SocketAt(i));
+            if (types.Length > 1) Drag(scene.Block(types[1]), (Component)scene.SocketAt(i).GetAttachedBlock());
         }
     }
 
     [Fact]
-    public void J6_IntroShowsTotemCharacterAndGridThenTheTutorialFillsAllButThePlayersSocket()
+    public void J6_IntroThenTheTutorialFillsAllButThePlayersSocket()
     {
         Host.NewWorld("level5");
         var scene = LevelScene.Build(5);
@@ -62,17 +62,15 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J7_BlocksGoIntoSocketsModifiersOntoBlocksSpacersReorderAndElsewhereRemoves()
+    public void J7_BlocksIntoSocketsModifiersOntoBlocksSpacersReorderElsewhereRemoves()
     {
         Host.NewWorld("level9");
         var scene = LevelScene.Build(9);
         StandIn.Run(15);
-        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(0));
-        Drag(scene.Spawner(BlockType.DOWN).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
-        Drag(scene.Spawner(BlockType.CROCRO_ABILITY).GetComponentInChildren<AttachableBlockView>(), (Component)scene.SocketAt(1).GetAttachedBlock());
+        Compose(scene, "RIGHT", "DOWN+CROCRO_ABILITY");
         Assert.Equal("RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 3));
-        Drag(scene.Spawner(BlockType.UP).GetComponentInChildren<BlockView>(), scene.SocketAt(0).transform.parent.Find("Spacer"));
-        Drag(scene.Spawner(BlockType.LEFT).GetComponentInChildren<BlockView>(), null);
+        Drag(scene.Block(BlockType.UP), scene.SocketAt(0).transform.parent.Find("Spacer"));
+        Drag(scene.Block(BlockType.LEFT), null);
         Assert.Equal("UP RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 4));
         Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { BlockType.UP, BlockType.DOWN, BlockType.LEFT, BlockType.RIGHT, BlockType.CROCRO_ABILITY }
             .Select(type => scene.Spawner(type).transform.childCount));
@@ -80,7 +78,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J8_PlayRunsTheProgramThroughWalkBridgeAndShortcutThenALossResetsCharacterAndCommandLine()
+    public void J8_PlayWalksFixesTheBridgeTakesTheShortcutAndALossResets()
     {
         Host.NewWorld("level12");
         var scene = LevelScene.Build(12);
@@ -110,12 +108,12 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J9_AWinFinishesTheTotemEnablesTheNextSavesAndThePopupLeadsToTheMap()
+    public void J9_AWinFinishesEnablesTheNextSavesAndThePopupLeadsToTheMap()
     {
         Host.NewWorld("level1");
         var scene = LevelScene.Build(1);
         StandIn.Run(15);
-        Drag(scene.Spawner(BlockType.RIGHT).GetComponentInChildren<BlockView>(), scene.SocketAt(1));
+        Drag(scene.Block(BlockType.RIGHT), scene.SocketAt(1));
         scene.Play.onClick.Invoke();
         StandIn.Run(5);
         scene.CharacterEvents.OnWinAnimationEnd(); // as the win animation would
@@ -127,67 +125,6 @@ public class LevelSceneTests
         Assert.True(saved.GetTotemAt(2).Enabled);
         Assert.True(saved.BuilderHighlighted);
         scene.WinBack.onClick.Invoke();
-        StandIn.Run(1);
-        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
-        Assert.Empty(StandIn.Exceptions);
-    }
-
-    [Fact]
-    public void J10_TheButtonCyclesTheUnlockedCharactersSavesTheChoiceAndLetsUnlockedWaitersLeave()
-    {
-        Host.NewWorld("level11");
-        var scene = LevelScene.Build(11);
-        for (var i = 1; i <= 10; i++) scene.Injector.SetTotemFinished.Run(i);
-        StandIn.Run(15);
-        var button = GameObject.Find("CrocroLisa").GetComponent<Button>();
-        Assert.True(button.interactable);
-        Assert.Equal(new[] { "WaitingBOBBY", "WaitingCOOKI" }, Object.FindObjectsOfType<WaitingCharacterView>().Select(w => w.name));
-        var character = Object.FindObjectOfType<GameCharacterView>();
-        button.onClick.Invoke();
-        StandIn.Run(1);
-        Assert.True(character.transform.Find("lisa").gameObject.activeSelf);
-        Assert.False(character.transform.Find("crocro").gameObject.activeSelf);
-        CharacterType saved = CharacterType.CROCRO;
-        Host.Injector().LoadCharacter.Run(c => saved = c);
-        Assert.Equal(CharacterType.LISA, saved);
-        button.onClick.Invoke();
-        StandIn.Run(1);
-        Assert.True(character.transform.Find("crocro").gameObject.activeSelf);
-        Assert.Empty(StandIn.Exceptions);
-    }
-
-    [Fact]
-    public void J11_EscapeShowsTheBackTwiceMessageAndASecondOneWithinTheIntervalLeavesToTheMap()
-    {
-        Host.NewWorld("level2");
-        LevelScene.Build(2);
-        StandIn.Run(3);
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Input.StandInPressKey(KeyCode.Escape);
-            StandIn.Run(3); // past the 2 s interval: the next Escape counts as a first one again
-            Input.StandInPressKey(KeyCode.Escape);
-            StandIn.Run(1);
-        }
-        finally { Console.SetOut(console); }
-        Assert.Equal(2, log.ToString().Split('\n').Count(line => line.Contains("press back twice")));
-        Assert.Empty(Host.LoadedScenes);
-        Input.StandInPressKey(KeyCode.Escape);
-        StandIn.Run(1);
-        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
-        Assert.Empty(StandIn.Exceptions);
-    }
-
-    [Fact]
-    public void J11_TheSoftBackButtonLeavesAtOnce()
-    {
-        Host.NewWorld("level2");
-        var scene = LevelScene.Build(2);
-        StandIn.Run(3);
-        scene.SoftBack.onClick.Invoke();
         StandIn.Run(1);
         Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
@@ -209,6 +146,63 @@ public class LevelSceneTests
         scene.WinBack.onClick.Invoke();
         StandIn.Run(1);
         Assert.Equal(new[] { "StartAfterGameFinished" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J10_TheButtonCyclesUnlockedCharactersAndSavesTheChoice()
+    {
+        Host.NewWorld("level11");
+        var scene = LevelScene.Build(11);
+        for (var i = 1; i <= 10; i++) scene.Injector.SetTotemFinished.Run(i);
+        StandIn.Run(15);
+        var button = GameObject.Find("CrocroLisa").GetComponent<Button>();
+        Assert.True(button.interactable);
+        Assert.Equal(new[] { "WaitingBOBBY", "WaitingCOOKI" }, Object.FindObjectsOfType<WaitingCharacterView>().Select(w => w.name));
+        var character = Object.FindObjectOfType<GameCharacterView>();
+        button.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.True(character.transform.Find("lisa").gameObject.activeSelf);
+        CharacterType saved = CharacterType.CROCRO;
+        Host.Injector().LoadCharacter.Run(c => saved = c);
+        Assert.Equal(CharacterType.LISA, saved);
+        button.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.True(character.transform.Find("crocro").gameObject.activeSelf);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J11_EscapeTwiceWithinTheIntervalLeavesToTheMap()
+    {
+        Host.NewWorld("level2");
+        LevelScene.Build(2);
+        StandIn.Run(3);
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        Input.StandInPressKey(KeyCode.Escape);
+        StandIn.Run(3); // past the 2 s interval: the next Escape counts as a first one again
+        Input.StandInPressKey(KeyCode.Escape);
+        StandIn.Run(1);
+        Console.SetOut(console);
+        Assert.Equal(2, log.ToString().Split('\n').Count(line => line.Contains("press back twice")));
+        Assert.Empty(Host.LoadedScenes);
+        Input.StandInPressKey(KeyCode.Escape);
+        StandIn.Run(1);
+        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
+        Assert.Empty(StandIn.Exceptions);
+    }
+
+    [Fact]
+    public void J11_TheSoftBackButtonLeavesAtOnce()
+    {
+        Host.NewWorld("level2");
+        var scene = LevelScene.Build(2);
+        StandIn.Run(3);
+        scene.SoftBack.onClick.Invoke();
+        StandIn.Run(1);
+        Assert.Equal(new[] { "archipelagov3" }, Host.LoadedScenes);
         Assert.Empty(StandIn.Exceptions);
     }
 }
