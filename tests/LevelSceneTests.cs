@@ -67,13 +67,17 @@ public class LevelSceneTests
         Host.NewWorld("level9");
         var scene = LevelScene.Build(9);
         StandIn.Run(15);
+        Drag(scene.Block(BlockType.CROCRO_ABILITY), null); // an ability dropped elsewhere goes back to its spawner
         Compose(scene, "RIGHT", "DOWN+CROCRO_ABILITY");
         Assert.Equal("RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 3));
         Drag(scene.Block(BlockType.UP), scene.SocketAt(0).transform.parent.Find("Spacer"));
-        Drag(scene.Block(BlockType.LEFT), null);
         Assert.Equal("UP RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 4));
-        Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { BlockType.UP, BlockType.DOWN, BlockType.LEFT, BlockType.RIGHT, BlockType.CROCRO_ABILITY }
-            .Select(type => scene.Spawner(type).transform.childCount));
+        Drag((Component)scene.SocketAt(0).GetAttachedBlock(), null);
+        Assert.Equal("EMPTY RIGHT DOWN+CROCRO_ABILITY EMPTY", Program(scene, 4));
+        foreach (var explosion in Object.FindObjectsOfType<ExplosionAnimationEvent>()) explosion.SelfDestruct(); // as its animation would
+        StandIn.Run(1);
+        Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { BlockType.UP, BlockType.DOWN, BlockType.RIGHT, BlockType.CROCRO_ABILITY }
+            .Select(type => scene.Spawner(type).GetComponentsInChildren<CommandLineDraggableBehaviour>().Length));
         Assert.Empty(StandIn.Exceptions);
     }
 
