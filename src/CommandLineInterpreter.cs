@@ -75,11 +75,11 @@ public class CommandLineInterpreter
         {
             return new CharacterMovement(Command.LOST, operations.blockToDirection[block.blockType], index, charPosition, charPosition, TerrainType.PATH);
         }
-        else if (conditions.IsJumpSinkCondition(level, block, charPosition))
+        else if (conditions.IsStuckCondition(level, block, charPosition))
         {
             return new CharacterMovement(Command.STUCK, operations.blockToDirection[block.blockType], index, charPosition, charPosition, TerrainType.PATH);
         }
-        else if (conditions.IsStuckCondition(level, block, charPosition))
+        else if (conditions.IsJumpSinkCondition(level, block, charPosition))
         {
             return new CharacterMovement(Command.STUCK, operations.blockToDirection[block.blockType], index, charPosition, charPosition, TerrainType.PATH);
         }
