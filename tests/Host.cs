@@ -30,10 +30,15 @@ public static class Host
         StandIn.Reset(scene);
         LoadedScenes.Clear();
         builders.Clear();
-        // The Injector's repositories outlive a scene load in static fields; a fresh world starts them empty.
+        ForgetRepositories();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>The Injector's repositories outlive a scene load in static fields; a new run of the game starts them empty.</summary>
+    public static void ForgetRepositories()
+    {
         foreach (var field in new[] { "_levelRepository", "_gameStateRepository", "_totemRepository" })
             typeof(Injector).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     }
 
     /// <summary>What the host builds when the game loads that scene.</summary>

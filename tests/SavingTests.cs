@@ -15,6 +15,7 @@ public class SavingTests
         state.GetTotemAt(3).ChestOpened = true;
         state.GetTotemAt(3).TimesLoaded = 4;
         injector.SaveGameState.Run(state);
+        Host.ForgetRepositories();
 
         var read = GameStateTests.State(Host.Injector());
         Assert.NotSame(state, read);
