@@ -56,7 +56,8 @@ public class CommandLineInterpreter
         }
 
         var lastMove = foundMovements[foundMovements.Count - 1];
-        if (lastMove.Command == Command.SHORTCUT || lastMove.Command == Command.JUMP || lastMove.Command == Command.WALK || lastMove.Command == Command.SLIDE)
+        if (lastMove.Command == Command.SHORTCUT || lastMove.Command == Command.JUMP || lastMove.Command == Command.WALK || lastMove.Command == Command.SLIDE
+            || lastMove.Command == Command.CROCRO_FIX_BRIDGE)
         {
             foundMovements.Add(new CharacterMovement(Command.LOST, lastMove.EndDirection, lastMove.ExecutionIndex, charPos, charPos, TerrainType.PATH));
         }

@@ -56,6 +56,7 @@ public class InterpreterTests
 
     [Theory]
     [InlineData(CharacterType.CROCRO, Bridge, "R+CROCRO R R R D D R", "CROCRO_FIX_BRIDGE:0,1 WALK:0,2 WALK:0,3 WALK:0,4 WALK:1,4 WALK:2,4 WALK:2,5 WIN:2,5")]
+    [InlineData(CharacterType.CROCRO, Bridge, "R+CROCRO", "CROCRO_FIX_BRIDGE:0,1 LOST:0,1")]
     [InlineData(CharacterType.CROCRO, Bridge, "R", "STUCK:0,0")]
     [InlineData(CharacterType.CROCRO, Bridge, "R+LISA", "USELESS_ABILITY:0,0")]
     [InlineData(CharacterType.LISA, Bridge, "R+CROCRO", "WRONG_CHARACTER:0,0")]
