@@ -54,7 +54,7 @@ public class LevelScene
             Host.Set(grid, "injector", injector, "forestPathPrefab", walk, "desertPathPrefab", walk, "rockPathPrefab", walk,
                 "snowPathPrefab", walk, "bigTreesPathPrefab", walk, "savannahPathPrefab", walk, "volcanoPrefab", walk,
                 "quickSandPathPrefab", walk, "movingBoardPathPrefab", Tile<MovingBoardPathBehaviour>("MovingBoard"),
-                "charactersPrefab", Character(injector), "totemHolderPrefab", StandIn.Prefab("TotemHolder", go =>
+                "charactersPrefab", Character<GameCharacterView>(injector), "totemHolderPrefab", StandIn.Prefab("TotemHolder", go =>
                     Host.Child(go.transform, "TotemCamera", typeof(CinemachineVirtualCamera))),
                 "totemPrefabBehaviour", Totems());
             for (var i = 1; i <= 5; i++) Host.Set(grid, "shortcutPathPrefab" + i, walk);
@@ -94,7 +94,7 @@ public class LevelScene
     public BlockSpawnerView Spawner(BlockType type) { return (BlockSpawnerView)CommandLine.GetBlockSpawner(type); }
     public Component Block(BlockType type) { return Spawner(type).GetComponentInChildren<CommandLineDraggableBehaviour>(); }
 
-    private static GameObject Tile<T>(string name, params object[] fields) where T : WalkingPathBehaviour
+    internal static GameObject Tile<T>(string name, params object[] fields) where T : WalkingPathBehaviour
     {
         return StandIn.Prefab(name, go =>
         {
@@ -110,11 +110,11 @@ public class LevelScene
         });
     }
 
-    private static GameObject Character(Injector injector)
+    internal static GameObject Character<T>(Injector injector) where T : GameCharacterView
     {
         return StandIn.Prefab("Characters", go =>
         {
-            var view = go.AddComponent<GameCharacterView>();
+            var view = go.AddComponent<T>();
             var timing = new CharacterAnimationInfo
             {
                 walkTime = 0.5f, walkStartTimeOffset = 0.1f, walkEndTimeOffset = 0.1f, timeToJumpToTarget = 0.6f, startJumpOffset = 0.1f,
@@ -135,7 +135,7 @@ public class LevelScene
         });
     }
 
-    private static TotemPrefabBehaviour Totems()
+    internal static TotemPrefabBehaviour Totems()
     {
         Func<string, GameObject> totem = name => StandIn.Prefab(name, go =>
         {
@@ -148,7 +148,7 @@ public class LevelScene
             "levelTotems", totems, "builderTotem", totem("BuilderTotem"));
     }
 
-    private static GameObject Socket(bool attachable)
+    internal static GameObject Socket(bool attachable)
     {
         return StandIn.Prefab(attachable ? "AttachableSocket" : "SimpleSocket", go =>
         {
@@ -169,7 +169,7 @@ public class LevelScene
         });
     }
 
-    private static GameObject Block(BlockType type, Injector injector)
+    internal static GameObject Block(BlockType type, Injector injector)
     {
         var attachable = type > BlockType.RIGHT;
         return StandIn.Prefab(type + "Block", go =>

@@ -11,7 +11,7 @@ using Xunit;
 public class LevelSceneTests
 {
     // A player's drag: press on the item, move, release over a target, which then gets the drop (as Unity's input module does).
-    private static void Drag(Component item, Component over)
+    internal static void Drag(Component item, Component over)
     {
         var target = over ? over.gameObject : null;
         var e = Host.Pointer(target);
