@@ -45,24 +45,7 @@ public class BuilderScene
                 "builderGridTotemHolder", Host.Child(builderOnGrid.transform, "TotemHolder"));
 
             // Play mode: the command line (sockets under it; spawners, play button and ball beside it), the grid, the game view.
-            var line = s.CommandLine = Host.Child(canvas.transform, "CommandLine", typeof(RectTransform), typeof(Animator)).AddComponent<BuilderCommandLineView>();
-            var blocks = Level.ALL_BLOCKS.Skip(1).Select(type => LevelScene.Block(type, injector)).ToArray();
-            var simple = Host.Child(canvas.transform, "SimpleSpawners", typeof(RectTransform));
-            var full = Host.Child(canvas.transform, "FullSpawners", typeof(RectTransform));
-            foreach (var type in Level.ALL_BLOCKS.Skip(1))
-                foreach (var area in type <= BlockType.RIGHT ? new[] { simple, full } : new[] { full })
-                    Host.Set(Host.Child(area.transform, type + "Spawner", typeof(RectTransform)).AddComponent<BlockSpawnerView>(),
-                        "injector", injector, "blockObjects", blocks, "blockType", type);
-            simple.SetActive(false); // the command line shows one of the two
-            full.SetActive(false);
-            s.Play = Host.Child(canvas.transform, "Play").AddComponent<Button>();
-            s.Play.onClick.AddListener(line.OnPlayClicked);
-            var ball = Host.Child(canvas.transform, "BouncingBall", typeof(Animator));
-            Host.Set(ball.AddComponent<BouncingBallView>(), "ballHolder", Host.Child(ball.transform, "Ball"),
-                "injector", injector, "startPositonTransform", Host.Child(ball.transform, "Start").transform);
-            Host.Set(line, "playButton", s.Play, "simpleBlockSocket", LevelScene.Socket(false), "attachableBlockSocket", LevelScene.Socket(true),
-                "injector", injector, "inputLock", Host.Child(canvas.transform, "InputLock"), "simpleBlockSpawnerArea", simple,
-                "fullBlockSpawnerArea", full, "bouncingBall", ball, "commandLineDisplayAnimator", line.GetComponent<Animator>());
+            var line = s.CommandLine = LevelScene.BuildCommandLine<BuilderCommandLineView>(canvas, injector, out s.Play);
             Host.Set(gameOnCanvas.AddComponent<EditButtonBehavior>(), "editButton", s.Edit, "playButton", s.Play);
 
             var grid = new GameObject("GameGrid").AddComponent<BuilderGameGridView>();

@@ -14,6 +14,30 @@ public class LevelScene
     public GameObject GridMask, WinContainer;
     private static readonly string[] Names = { "crocro", "lisa", "bobby", "cooki" };
 
+    /// <summary>The command line: sockets are instantiated under it; spawners, play button and ball beside it.</summary>
+    internal static T BuildCommandLine<T>(GameObject canvas, Injector injector, out Button play) where T : CommandLineView
+    {
+        var line = Host.Child(canvas.transform, "CommandLine", typeof(RectTransform), typeof(Animator)).AddComponent<T>();
+        var blocks = Level.ALL_BLOCKS.Skip(1).Select(type => Block(type, injector)).ToArray();
+        var spawner = new Func<GameObject, BlockType, BlockSpawnerView>((area, type) =>
+            Host.Set(Host.Child(area.transform, type + "Spawner", typeof(RectTransform)).AddComponent<BlockSpawnerView>(),
+                "injector", injector, "blockObjects", blocks, "blockType", type));
+        var simple = Host.Child(canvas.transform, "SimpleSpawners", typeof(RectTransform));
+        foreach (var type in Level.BLOCKS) spawner(simple, type);
+        var full = Host.Child(canvas.transform, "FullSpawners", typeof(RectTransform));
+        foreach (var type in Level.ALL_BLOCKS.Skip(1)) spawner(full, type);
+        simple.SetActive(false); // the command line shows one of the two
+        full.SetActive(false);
+        play = Host.Child(canvas.transform, "Play").AddComponent<Button>();
+        play.onClick.AddListener(line.OnPlayClicked);
+        var ball = Host.Child(canvas.transform, "BouncingBall", typeof(Animator));
+        Host.Set(ball.AddComponent<BouncingBallView>(), "ballHolder", Host.Child(ball.transform, "Ball"),
+            "injector", injector, "startPositonTransform", Host.Child(ball.transform, "Start").transform);
+        return Host.Set(line, "playButton", play, "simpleBlockSocket", Socket(false), "attachableBlockSocket", Socket(true),
+            "injector", injector, "inputLock", Host.Child(canvas.transform, "InputLock"), "simpleBlockSpawnerArea", simple,
+            "fullBlockSpawnerArea", full, "bouncingBall", ball, "commandLineDisplayAnimator", line.GetComponent<Animator>());
+    }
+
     /// <summary>Builds the scene and, as the map does before loading it, makes the level current (PrepareSceneForTotem).</summary>
     public static LevelScene Build(int level)
     {
@@ -26,27 +50,7 @@ public class LevelScene
             var camera = new GameObject("Main Camera", typeof(Camera), typeof(CinemachineBrain)) { tag = "MainCamera" };
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
 
-            // Command line: sockets are instantiated under it; spawners, play button and ball beside it.
-            var line = s.CommandLine = Host.Child(canvas.transform, "CommandLine", typeof(RectTransform), typeof(Animator)).AddComponent<CommandLineView>();
-            var blocks = Level.ALL_BLOCKS.Skip(1).Select(type => Block(type, injector)).ToArray();
-            var spawner = new Func<GameObject, BlockType, BlockSpawnerView>((area, type) =>
-                Host.Set(Host.Child(area.transform, type + "Spawner", typeof(RectTransform)).AddComponent<BlockSpawnerView>(),
-                    "injector", injector, "blockObjects", blocks, "blockType", type));
-            var simple = Host.Child(canvas.transform, "SimpleSpawners", typeof(RectTransform));
-            foreach (var type in Level.BLOCKS) spawner(simple, type);
-            var full = Host.Child(canvas.transform, "FullSpawners", typeof(RectTransform));
-            foreach (var type in Level.ALL_BLOCKS.Skip(1)) spawner(full, type);
-            simple.SetActive(false); // the command line shows one of the two
-            full.SetActive(false);
-            s.Play = Host.Child(canvas.transform, "Play").AddComponent<Button>();
-            s.Play.onClick.AddListener(line.OnPlayClicked);
-            var ball = Host.Child(canvas.transform, "BouncingBall", typeof(Animator));
-            Host.Set(ball.AddComponent<BouncingBallView>(), "ballHolder", Host.Child(ball.transform, "Ball"),
-                "injector", injector, "startPositonTransform", Host.Child(ball.transform, "Start").transform);
-            var inputLock = Host.Child(canvas.transform, "InputLock");
-            Host.Set(line, "playButton", s.Play, "simpleBlockSocket", Socket(false), "attachableBlockSocket", Socket(true),
-                "injector", injector, "inputLock", inputLock, "simpleBlockSpawnerArea", simple, "fullBlockSpawnerArea", full, "bouncingBall", ball,
-                "commandLineDisplayAnimator", line.GetComponent<Animator>());
+            var line = s.CommandLine = BuildCommandLine<CommandLineView>(canvas, injector, out s.Play);
 
             // The grid: one tile prefab per path kind, the character, the totems.
             var grid = new GameObject("GameGrid").AddComponent<GameGridView>();
@@ -84,7 +88,7 @@ public class LevelScene
             s.WinContainer = Host.Child(popup.transform, "Container");
             s.WinBack = Host.Child(s.WinContainer.transform, "Back").AddComponent<Button>();
             s.WinBack.onClick.AddListener(popup.OnBackPressed);
-            Host.Set(popup, "injector", injector, "container", s.WinContainer, "sceneTransition", transition, "objectsToDestroy", new[] { inputLock });
+            Host.Set(popup, "injector", injector, "container", s.WinContainer, "sceneTransition", transition, "objectsToDestroy", new[] { canvas.transform.Find("InputLock").gameObject });
         });
         return s;
     }
