@@ -22,8 +22,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
-        public bool CompareTag(string value) { return tag == value; }
-        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
     }
 
     public class Behaviour : Component
@@ -51,12 +49,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)StandIn.Send(this, methodName)); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(IEnumerator routine) { StandIn.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { StandIn.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { StandIn.Invoke(this, methodName, time); }
-        public void CancelInvoke() { StandIn.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { StandIn.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return StandIn.IsInvoking(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -13,7 +13,8 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
+        private static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
+        public static Shader Find(string name) { Shader s; return shaders.TryGetValue(name, out s) ? s : shaders[name] = new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -31,7 +32,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
         public Material material { get { return shared[0]; } set { shared[0] = value; } }
-        public Material sharedMaterial { get { return shared[0]; } set { shared[0] = value; } }
         public Material[] materials { get { return shared; } set { shared = value; } }
     }
     public class MeshRenderer : Renderer { }
@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var camera in FindObjectsOfType<Camera>()) if (camera.CompareTag("MainCamera")) return camera;
+                foreach (var camera in FindObjectsOfType<Camera>()) if (camera.tag == "MainCamera") return camera;
                 return null;
             }
         }
@@ -70,19 +70,15 @@ namespace UnityEngine
         public LightShadows shadows;
         public Rendering.LightShadowResolution shadowResolution;
         public float range = 10;
-        public float intensity = 1;
-        public Color color = Color.white;
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleSystem : Component
@@ -109,12 +105,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public struct AnimatorStateInfo
-    {
-        public float normalizedTime;
-        public float length;
-        public bool IsName(string name) { return false; }
-    }
+    public struct AnimatorStateInfo { }
 
     public class StateMachineBehaviour : ScriptableObject
     {
@@ -138,18 +129,15 @@ namespace UnityEngine
         public static void Box(Rect position, string text) { }
     }
 
-    // Keeps its parameters; a trigger stays set until the host (or ResetTrigger) reads it off. No animation runs.
+    // Keeps its parameters; a trigger stays set as a true bool. No animation runs.
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        public float speed = 1;
 
         public static int StringToHash(string name) { return name.GetHashCode(); }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { parameters[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { parameters.Remove(id); }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
@@ -160,9 +148,6 @@ namespace UnityEngine
         public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) ? (int)v : 0; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { parameters[id] = value; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(StringToHash(name), out v) ? (float)v : 0; }
-        public void Play(string stateName) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 }
 

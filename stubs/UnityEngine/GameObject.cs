@@ -89,8 +89,6 @@ namespace UnityEngine
             return StandIn.SceneObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
-        public void SendMessage(string methodName) { foreach (var c in components.ToList()) StandIn.Send(c, methodName); }
-
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) yield break;

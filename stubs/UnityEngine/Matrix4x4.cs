@@ -26,28 +26,5 @@ namespace UnityEngine
             m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
             return m;
         }
-
-        /// <summary>The point p transformed, with the projective divide by w.</summary>
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            float px = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-            float py = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-            float pz = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-            float pw = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            if (pw != 0f && pw != 1f)
-            {
-                return new Vector3(px / pw, py / pw, pz / pw);
-            }
-            return new Vector3(px, py, pz);
-        }
-
-        /// <summary>The direction v transformed without the translation.</summary>
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
-        }
     }
 }

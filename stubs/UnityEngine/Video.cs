@@ -15,7 +15,6 @@ namespace UnityEngine.Video
         public VideoClip clip;
         public Renderer targetMaterialRenderer;
         public double time;
-        public bool isLooping;
         private bool prepared, preparing, playing;
         private int prepareFrame;
         private VideoClip preparedClip;
@@ -50,7 +49,7 @@ namespace UnityEngine.Video
                 if (clip != null && time >= clip.length)
                 {
                     time = 0;
-                    playing = isLooping;
+                    playing = false;
                     if (loopPointReached != null) loopPointReached(this);
                 }
             }
