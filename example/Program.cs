@@ -9,6 +9,9 @@ using UnityEngine.Video;
 
 public static class Program
 {
+    private static VideoPlayer video;
+    private static GameObject startPanel;
+
     public static void Main()
     {
         StandIn.Reset("boot");
@@ -23,15 +26,16 @@ public static class Program
             Set(new GameObject("ChooseProperStart").AddComponent<ChooseProperStartView>(), "injector", NewInjector(), "sceneTransition", transition);
         });
         StandIn.Run(8);
+        if (video) Console.WriteLine("start screen: intro video " + (video.isPlaying ? "playing" : "ended") + ", start panel " + (startPanel.activeSelf ? "shown" : "hidden"));
         Console.WriteLine(StandIn.QuitRequested ? "quit" : "stopped after " + Time.time.ToString("0.0") + " s in scene " + SceneManager.GetActiveScene().name);
     }
 
     private static void BuildStartScene()
     {
-        var video = new GameObject("Video").AddComponent<VideoPlayer>();
+        video = new GameObject("Video").AddComponent<VideoPlayer>();
         video.gameObject.AddComponent<AudioSource>();
         video.clip = new VideoClip { name = "intro", length = 3 };
-        var panel = new GameObject("StartPanel");
+        var panel = startPanel = new GameObject("StartPanel");
         panel.SetActive(false);
         var view = new GameObject("StartGame").AddComponent<StartGameView>();
         Set(view, "startButton", new GameObject("StartButton").AddComponent<Button>(), "injector", NewInjector(),
