@@ -57,4 +57,17 @@ public class GameStateTests
         Assert.True(state.IsFirstLevelFinished());
         Assert.Equal(Totem.NUMBER_OF_TOTEMS, state.GetLevelToUnlock());
     }
+
+    [Theory]
+    [InlineData(13, false)]
+    [InlineData(14, true)]
+    [InlineData(26, true)]
+    public void FinishingLevelsThatOpenBuilderBlocksHighlightsTheBuilder(int level, bool highlighted)
+    {
+        Host.NewWorld();
+        var injector = Host.Injector();
+        injector.SetTotemFinished.Run(level);
+
+        Assert.Equal(highlighted, State(injector).BuilderHighlighted);
+    }
 }
