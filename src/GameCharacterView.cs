@@ -136,7 +136,7 @@ public class GameCharacterView : MonoBehaviourView, IGameCharacterView, IAnimati
     public void ShortcutTo(int line, int column, Action callback)
     {
         AnimateCharacter(ANIMATION_TRIGGER_TELEPORTING_IN);
-        onAnimationEndCallback = callback;
+        onAnimationEndCallback = () => { };
         ShortcutMovement(line, column, callback);
     }
 
@@ -394,7 +394,7 @@ public class GameCharacterView : MonoBehaviourView, IGameCharacterView, IAnimati
     }
     
     IEnumerator FixBridgeInPosition(Vector3 targetPosition, Action callback) {
-        FixBridge(callback);
+        FixBridge(() => { });
         yield return new WaitForSeconds(currentAnimInfo.walkTime * currentAnimInfo.walkStartTimeOffset);
 
         Vector3 initialPosition = transform.localPosition;

@@ -360,7 +360,8 @@ public class GameView : MonoBehaviourView, IGameView
     {
         _targetGestureRotation = Vector3.zero;
 
-        StartCoroutine(CameraMovementControl(0.11f, null));
+        var followDragRotation = _cameraMovementCoroutine;
+        StartCoroutine(CameraMovementControl(0.11f, () => { if (followDragRotation != null) StopCoroutine(followDragRotation); }));
     }
 
     private IEnumerator CameraMovementControl(float time, Action callback)

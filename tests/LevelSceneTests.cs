@@ -3,6 +3,7 @@ using Object = UnityEngine.Object;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Cinemachine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -58,6 +59,20 @@ public class LevelSceneTests
         Assert.True(scene.SocketAt(3).transform.Find("highlightOnIdleBackObject").gameObject.activeSelf);
         Assert.False(scene.GridMask.activeSelf);
         Assert.True(scene.Play.interactable);
+
+        // A drag tilts the camera; once it is released and back at rest, the brain has the camera again.
+        var camera = Camera.main.transform;
+        Input.StandInSetMouse(new Vector3(100, 100, 0), true);
+        StandIn.Frame();
+        Input.StandInSetMouse(new Vector3(400, 100, 0), true);
+        StandIn.Run(0.5f);
+        Assert.NotEqual(Quaternion.identity, camera.rotation);
+        Input.StandInSetMouse(new Vector3(400, 100, 0), false);
+        StandIn.Run(0.5f);
+        Assert.True(Object.FindObjectOfType<CinemachineBrain>().enabled);
+        camera.position = new Vector3(0, 50, 0); // as the brain sets it
+        StandIn.Frame();
+        Assert.Equal(new Vector3(0, 50, 0), camera.position);
         Assert.Empty(StandIn.Exceptions);
     }
 
@@ -91,6 +106,10 @@ public class LevelSceneTests
         var moves = new List<string>();
         scene.Injector.MovementUnderExecutionBus.Subscribe(m => moves.Add(m.Command + "@" + m.EndPosition.line + "," + m.EndPosition.column));
         scene.Play.onClick.Invoke();
+        while (moves.Count < 3) StandIn.Frame();
+        scene.CharacterEvents.OnDeathAnimationEnd(); // the bridge fix's animation ends as the character walks on: it is not cut short
+        StandIn.Frame();
+        Assert.Equal(3, moves.Count);
         StandIn.Run(8);
         Assert.Equal("WALK@0,1 CROCRO_FIX_BRIDGE@1,1 WALK@2,1 SHORTCUT@1,3 WALK@1,4 LOST@1,4", string.Join(" ", moves));
         var character = Object.FindObjectOfType<GameCharacterView>();
