@@ -18,12 +18,13 @@ public class LoadGameState : UseCase<GameState, object> {
     private void LoadTotems (GameState gameState) {
         if (gameState.Totems[1] == null) {
             for (int i = 1; i <= Totem.NUMBER_OF_TOTEMS; i++) {
+                int index = i;
                 totemRepository.LoadTotem (i, gameState.CurrentUser)
                     .Do (totem => {
                         totem.Enabled = gameState.ShouldBeEnabled (totem);
                     })
                     .Subscribe (totem => {
-                        gameState.Totems[i] = totem;
+                        gameState.Totems[index] = totem;
                     });
             }
         }

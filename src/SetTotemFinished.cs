@@ -17,7 +17,7 @@ public class SetTotemFinished : UseCase<Unit, int> {
             .Do ((gameState) => UpdateBuilderState (gameState, levelIndex))
             .Do ((gameState) => UpdateNextTotemEnabled (levelIndex, gameState))
             .Do ((gameState) => UpdateTotemFinished (levelIndex, gameState))
-            .Select ((gameState) => saveGameState.BuildUseCase (gameState).Subscribe ())
+            .SelectMany ((gameState) => saveGameState.BuildUseCase (gameState))
             .Select ((_) => Unit.Default);
     }
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using UniRx;
 using Xunit;
 
 public class GameStateTests
@@ -69,5 +71,34 @@ public class GameStateTests
         injector.SetTotemFinished.Run(level);
 
         Assert.Equal(highlighted, State(injector).BuilderHighlighted);
+    }
+
+    // Storage that answers later, when the test completes its loads and saves.
+    private class SlowRepository : IGameStateRepository, ITotemRepository
+    {
+        public readonly GameState State = new GameState();
+        public readonly Subject<Totem> Totems = new Subject<Totem>();
+        public readonly Subject<GameState> Saves = new Subject<GameState>();
+        public IObservable<GameState> LoadGameState() { return Observable.Return(State); }
+        public IObservable<GameState> SaveGameState(GameState gameState) { return Saves; }
+        public IObservable<Totem> LoadTotem(int totemIndex, int userId) { return Totems.Where(totem => totem.LevelIndex == totemIndex); }
+        public IObservable<Totem> SaveTotem(Totem totem, int userId) { return Observable.Return(totem); }
+    }
+
+    [Fact]
+    public void TotemsLoadedLaterTakeTheirOwnSlotsAndFinishingWaitsForTheSave()
+    {
+        var repository = new SlowRepository();
+        var loadGameState = new LoadGameState(repository, repository, null);
+        loadGameState.Run();
+        for (var i = 1; i <= Totem.NUMBER_OF_TOTEMS; i++) repository.Totems.OnNext(new Totem(i));
+        Assert.Equal(Enumerable.Range(1, Totem.NUMBER_OF_TOTEMS), repository.State.Totems.Skip(1).Select(t => t.LevelIndex));
+
+        var heard = new List<string>();
+        new SetTotemFinished(loadGameState, new SetBuilderState(loadGameState), new SaveGameState(repository, repository))
+            .Run(Observer.Create<Unit>(_ => heard.Add("finished"), error => heard.Add(error.Message)), 1);
+        Assert.Empty(heard);
+        repository.Saves.OnError(new System.Exception("disk full"));
+        Assert.Equal(new[] { "disk full" }, heard);
     }
 }
