@@ -23,7 +23,8 @@ public class DisplayWalkingPath : UseCase<WalkingPathInfo, object>
         return _commandLineExecuteBus.GetObservable()
             .Do(CreateWalkingPathList)
             .Do(CalculateWalkingPathMultiplier)
-            .SelectMany(movementList => EmitNext(movementList));
+            .Select(movementList => EmitNext(movementList))
+            .Switch();
     }
 
     private IObservable<WalkingPathInfo> EmitNext(IList<CharacterMovement> movements)
@@ -79,7 +80,7 @@ public class DisplayWalkingPath : UseCase<WalkingPathInfo, object>
             while (!IsValidCommand(movements[j]))
             {
                 j++;
-                if (j >= movements.Count - 1) { return; }
+                if (j >= movements.Count) { return; }
             }
 
             var endMovement = movements[j];

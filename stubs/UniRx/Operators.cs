@@ -85,6 +85,36 @@ namespace UniRx
             });
         }
 
+        /// <summary>The elements of the newest inner sequence; each new one unsubscribes the one before. Completes when
+        /// the outer and the newest inner have completed.</summary>
+        public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources)
+        {
+            return Make<T>(o =>
+            {
+                var current = new Holder();
+                var latest = 0;
+                bool outerDone = false, innerDone = true;
+                var outer = sources.Subscribe(new Relay<IObservable<T>>(o, inner =>
+                {
+                    var id = ++latest;
+                    current.Dispose();
+                    var holder = current = new Holder();
+                    innerDone = false;
+                    holder.Set(inner.Subscribe(new Relay<T>(o, x => { if (id == latest) o.OnNext(x); }, o.OnError, () =>
+                    {
+                        if (id != latest) return;
+                        innerDone = true;
+                        if (outerDone) o.OnCompleted();
+                    })));
+                }, o.OnError, () =>
+                {
+                    outerDone = true;
+                    if (innerDone) o.OnCompleted();
+                }));
+                return Disposable.Create(() => { outer.Dispose(); current.Dispose(); });
+            });
+        }
+
         /// <summary>The first element, then completes; an error if the source completes empty.</summary>
         public static IObservable<T> First<T>(this IObservable<T> source)
         {
