@@ -164,13 +164,13 @@ public class QualityAdjustment : MonoBehaviour, IQualityAdjustment
             scripts.Add( (MonoBehaviour)specular );
         }
 
-        if ( tile is MonoBehaviour[] )
+        if ( tile != null )
         {
-            foreach ( var s in (MonoBehaviour[])tile )
+            foreach ( var s in tile )
             {
-                if ( s != null )
+                if ( s is MonoBehaviour )
                 {
-                    scripts.Add( s );
+                    scripts.Add( (MonoBehaviour)s );
                 }
             }
         }

@@ -25,12 +25,15 @@ public static class QuaternionUtils
         var result = new Vector4(x, y, z, w).normalized;
 
         // Velocity is recomputed per second from the normalized step actually taken, so the next
-        // call continues from the real motion.
-        var amount = 1f / Time.deltaTime;
-        currentVelocity.x = (result.x - current.x) * amount;
-        currentVelocity.y = (result.y - current.y) * amount;
-        currentVelocity.z = (result.z - current.z) * amount;
-        currentVelocity.w = (result.w - current.w) * amount;
+        // call continues from the real motion. A frame with no time (paused) keeps the velocity.
+        if (Time.deltaTime > 0f)
+        {
+            var amount = 1f / Time.deltaTime;
+            currentVelocity.x = (result.x - current.x) * amount;
+            currentVelocity.y = (result.y - current.y) * amount;
+            currentVelocity.z = (result.z - current.z) * amount;
+            currentVelocity.w = (result.w - current.w) * amount;
+        }
 
         return new Quaternion(result.x, result.y, result.z, result.w);
     }
