@@ -24,7 +24,7 @@ public class BouncingBallPresenter : IBouncingBallPresenter {
     }
 
     public void Unbind(IBouncingBallView view) {
-        view = null;
+        this.view = null;
 
         socketUnderExecutionPosition.Dispose();
         resetBallPosition.Dispose();

@@ -21,12 +21,12 @@ public class BuilderGridItemBehaviour : MonoBehaviourView, IPointerClickHandler
 
             if (child.gameObject.activeSelf)
             {
-                audioSource.clip = turnOn;
+                audioSource.clip = turnOff;
                 child.gameObject.SetActive(false);
             }
             else
             {
-                audioSource.clip = turnOff;
+                audioSource.clip = turnOn;
                 child.gameObject.SetActive(true);
             }
 

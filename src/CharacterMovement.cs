@@ -54,6 +54,11 @@ public class CharacterMovement
 
     public override int GetHashCode()
     {
+        if (Command == Command.WIN || Command == Command.STUCK || Command == Command.LOST || InitialPosition.column == -1)
+        {
+            return Command.GetHashCode();
+        }
+
         return Command.GetHashCode() ^ ExecutionIndex.GetHashCode() ^
                InitialPosition.GetHashCode() ^ EndPosition.GetHashCode();
     }

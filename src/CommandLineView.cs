@@ -31,7 +31,7 @@ public class CommandLineView: MonoBehaviourView, ICommandLineView
     private const float gizmoTabletXPos = -0.25f;
     private const float gizmoTabletWidth = 0.11f;
 
-    private readonly Color PLAY_DISABLE_COLOR = new Color(1, 84, 101, 0.38f); 
+    private readonly Color PLAY_DISABLE_COLOR = new Color(1 / 255f, 84 / 255f, 101 / 255f, 0.38f); 
     private readonly Color PLAY_ENABLE_COLOR = Color.white;
 
     protected ICommandLinePresenter presenter;
@@ -185,10 +185,10 @@ public class CommandLineView: MonoBehaviourView, ICommandLineView
                 Gizmos.DrawCube(new Vector3(0f, gizmoCommandLineYPos , cam.nearClipPlane + 0.001f), new Vector3(gizmoCommandLineWidth, gizmoCommandLineHeight, 0.0001f));
 
                 // Left Tablet Area
-                Gizmos.DrawCube(new Vector3(gizmoTabletXPos, 0, cam.nearClipPlane + 0.001f), new Vector3(gizmoTabletWidth, Mathf.Cos(cam.fieldOfView/2) * cam.nearClipPlane , 0.0001f));
+                Gizmos.DrawCube(new Vector3(gizmoTabletXPos, 0, cam.nearClipPlane + 0.001f), new Vector3(gizmoTabletWidth, Mathf.Cos(cam.fieldOfView/2 * Mathf.Deg2Rad) * cam.nearClipPlane , 0.0001f));
 
                 // Right Tablet Area
-                Gizmos.DrawCube(new Vector3(-gizmoTabletXPos, 0, cam.nearClipPlane + 0.001f), new Vector3(gizmoTabletWidth, Mathf.Cos(cam.fieldOfView/2) * cam.nearClipPlane , 0.0001f));
+                Gizmos.DrawCube(new Vector3(-gizmoTabletXPos, 0, cam.nearClipPlane + 0.001f), new Vector3(gizmoTabletWidth, Mathf.Cos(cam.fieldOfView/2 * Mathf.Deg2Rad) * cam.nearClipPlane , 0.0001f));
             }
         }
 }

@@ -170,7 +170,7 @@ public class Level
 
     public override int GetHashCode()
     {
-        return levelIndex * goalLine;
+        return characterLine * 31 + goalLine;
     }
 
     public override string ToString()

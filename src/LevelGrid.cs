@@ -59,7 +59,7 @@ public class LevelGrid
     }
     public override int GetHashCode()
     {
-        return array.GetHashCode() * array.Length;
+        return lines * 31 + columns;
     }
     public override bool Equals(object obj)
     {

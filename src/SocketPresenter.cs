@@ -78,6 +78,7 @@ public class SocketPresenter: ISocketPresenter, ISocket
 
     public void OnBlockRemoved()
     {
+        var removedBlockType = socket.currentBlock.blockType;
         this.socket.currentBlock = new Block(BlockType.EMPTY);
 
         this.CurrentAttachedBlock = null;
@@ -85,7 +86,7 @@ public class SocketPresenter: ISocketPresenter, ISocket
         ClearHighlight();
         resetBallPosition.Publish(null);
 
-        LogEvent(AnalyticsEvent.BlockDetachedEvent, socket.currentBlock.blockType ,this.socket.index);
+        LogEvent(AnalyticsEvent.BlockDetachedEvent, removedBlockType ,this.socket.index);
     }
 
 

@@ -1,9 +1,9 @@
 /*
  * Start-screen view. It prepares and plays the intro video, and hides a first-frame placeholder
  * image shortly after playback begins. The start panel appears when the video ends or is tapped.
- * shouldRetryPlay is set when playback starts and again on focus or resume, and StopVideo clears
- * it. While it is set, Update re-prepares or replays the video whenever it stops. Escape is routed
- * to the presenter as the back action.
+ * shouldRetryPlay is set when playback starts and again on focus or resume until the start panel
+ * shows, and StopVideo clears it. While it is set, Update re-prepares or replays the video
+ * whenever it stops. Escape is routed to the presenter as the back action.
  */
 using System.Collections;
 using UniRx;
@@ -118,7 +118,7 @@ public class StartGameView : MonoBehaviourView, IStartGameView
 
 	void OnApplicationFocus(bool hasFocus)
 	{
-		if (hasFocus)
+		if (hasFocus && !startPanel.activeSelf)
 		{
 			shouldRetryPlay = true;
 		}
@@ -126,7 +126,7 @@ public class StartGameView : MonoBehaviourView, IStartGameView
 
 	void OnApplicationPause(bool paused)
 	{
-		if (!paused)
+		if (!paused && !startPanel.activeSelf)
 		{
 			shouldRetryPlay = true;
 		}

@@ -98,7 +98,7 @@ public class SwitchCharacterView : MonoBehaviourView, ISwitchCharacterView
     {
         Button.ButtonClickedEvent clickEventHolder = currentEnabledButton.onClick;
 
-        currentEnabledButton.onClick = null;
+        currentEnabledButton.onClick = new Button.ButtonClickedEvent();
 
         float currentRotationZ = currentEnabledButton.transform.rotation.eulerAngles.z;
         float initialTime = Time.time;
