@@ -37,7 +37,7 @@ public class Level
     public List<BlockType> notAddedBlocks;
     public BlockType[] availableBlocks;
 
-    public Level(int height, int width, int characterLine = GOAL_INIT_POSITION, int goalLine = GOAL_INIT_POSITION)
+    public Level(int height, int width, int characterLine = CHAR_INIT_POSITION, int goalLine = GOAL_INIT_POSITION)
     {
         map = new LevelGrid(height, width);
         map.SetAll(TerrainType.PATH);

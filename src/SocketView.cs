@@ -25,8 +25,7 @@ public class SocketView : MonoBehaviourView, ISocketView, IDropHandler, IPointer
     }
 
     public static ISocketView Create(GameObject prefab, Transform parent, Socket socket, IInjector injector){
-        var obj = Instantiate(prefab, parent, false);
-        GameObject instance = obj.gameObject;
+        GameObject instance = Instantiate(prefab, parent, false);
 
         ISocketView view = instance.GetComponentInChildren<ISocketView>();
         var presenter = new SocketPresenter(socket, injector);

@@ -83,7 +83,7 @@ public class StringToLevel : IStringToLevel
         int rows = int.Parse(lines[0]);
         int columns = int.Parse(lines[1]);
 
-        Level level = new Level(rows, columns, 2, 2);
+        Level level = new Level(rows, columns, Level.CHAR_INIT_POSITION, Level.GOAL_INIT_POSITION);
 
         level.characterLine = int.Parse(lines[rows + 2]);
         level.goalLine = int.Parse(lines[rows + 3]);

@@ -15,7 +15,7 @@ public class TotemDatabaseDataSource : ITotemDataSource {
     public IObservable<Totem> GetTotem (int levelIndex, int id) {
         string levelFinishedKey = CreateKey (totemFinishedKey, id, levelIndex);
         string levelChestKey = CreateKey (chestOpenedKey, id, levelIndex);
-        string timesLoadedKey = CreateKey (TotemDatabaseDataSource.timesLoadedKey, id, levelIndex);
+        string levelTimesLoadedKey = CreateKey (timesLoadedKey, id, levelIndex);
 
         bool levelFinished;
         bool chestOpened;
@@ -24,27 +24,26 @@ public class TotemDatabaseDataSource : ITotemDataSource {
         if (database.HasKey (levelFinishedKey)) {
             levelFinished = database.GetBool (levelFinishedKey);
             chestOpened = database.GetBool (levelChestKey);
-            timesLoaded = database.GetInt (timesLoadedKey);
+            timesLoaded = database.GetInt (levelTimesLoadedKey);
         } else {
             levelFinished = false;
             chestOpened = false;
             timesLoaded = 0;
-            CreateEmptyTotem (levelFinishedKey, levelChestKey, timesLoadedKey);
+            CreateEmptyTotem (levelFinishedKey, levelChestKey, levelTimesLoadedKey);
         }
 
-        Totem totem = new Totem (levelIndex, levelFinished, chestOpened, timesLoaded);
-        return Observable.Return (totem);
+        return Observable.Return (new Totem (levelIndex, levelFinished, chestOpened, timesLoaded));
     }
 
     public IObservable<Totem> SetTotem (int id, Totem totem) {
         return Observable.CreateSafe<Totem> ((observer) => {
             string levelFinishedKey = CreateKey (totemFinishedKey, id, totem.LevelIndex);
             string levelChestKey = CreateKey (chestOpenedKey, id, totem.LevelIndex);
-            string timesLoadedKey = CreateKey (TotemDatabaseDataSource.timesLoadedKey, id, totem.LevelIndex);
+            string levelTimesLoadedKey = CreateKey (timesLoadedKey, id, totem.LevelIndex);
 
             database.SetBool (levelFinishedKey, totem.Finished);
             database.SetBool (levelChestKey, totem.ChestOpened);
-            database.SetInt (timesLoadedKey, totem.TimesLoaded);
+            database.SetInt (levelTimesLoadedKey, totem.TimesLoaded);
             database.Save ();
             return Disposable.Empty;
         });

@@ -136,7 +136,7 @@ public class TvBehavior : MonoBehaviour, IPointerClickHandler
 
     private int GetPreviousVideo()
     {
-        if (_currentVideo <= 0)
+        if (_currentVideo <= Video.INTRO)
         {
             _currentVideo =  _lastVideo;
         }

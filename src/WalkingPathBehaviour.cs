@@ -53,7 +53,7 @@ public class WalkingPathBehaviour: MonoBehaviourView
             if (info.ShouldShowMultiplier)
             {
                 walkingPathMultiplier.enabled = true;
-                walkingPathMultiplier.sprite = GetCorrectSprite(info.Multiplier);
+                walkingPathMultiplier.sprite = GetMultiplierSprite(info.Multiplier);
             }
             else
             {
@@ -120,9 +120,9 @@ public class WalkingPathBehaviour: MonoBehaviourView
         return dictionary;
     }
 
-    private Sprite GetCorrectSprite(int value)
+    private Sprite GetMultiplierSprite(int multiplier)
     {
-        switch (value)
+        switch (multiplier)
         {
             case 1: return pathMulti1;
             case 2: return pathMulti2;

@@ -44,7 +44,7 @@ public class WhaleBehaviour : MonoBehaviour, IPointerDownHandler {
         }
     }
 
-    private IEnumerator RotateTowards (Vector3 targetPosition, float deltaTime) {
+    private IEnumerator RotateTowards (Vector3 targetPosition, float duration) {
         float initialTime = Time.time;
         float progression = 0;
         Quaternion targetRotation = Quaternion.LookRotation (targetPosition - transform.localPosition);
@@ -53,18 +53,18 @@ public class WhaleBehaviour : MonoBehaviour, IPointerDownHandler {
         while (progression <= 1) {
             transform.localRotation = Quaternion.Lerp (initialRotation, targetRotation, progression);
             yield return null;
-            progression = (Time.time - initialTime) / deltaTime;
+            progression = (Time.time - initialTime) / duration;
         }
     }
 
-    private IEnumerator MoveToPositionSubmerged (Vector3 target, float deltaTime) {
+    private IEnumerator MoveToPositionSubmerged (Vector3 target, float smoothTime) {
         float relativeDistance = 1f;
         Vector3 initial = transform.localPosition;
         Vector3 velocity = Vector3.zero;
 
         while (relativeDistance > 0.05f) {
             relativeDistance = Vector3.Distance (transform.localPosition, target) / Vector3.Distance (initial, target);
-            transform.localPosition = Vector3.SmoothDamp (transform.localPosition, target, ref velocity, deltaTime);
+            transform.localPosition = Vector3.SmoothDamp (transform.localPosition, target, ref velocity, smoothTime);
             yield return null;
         }
     }
