@@ -1,22 +1,21 @@
 using UnityEngine;
-using Object = System.Object;
 
     public class DragGesture
     {
-        private UnityEngine.Vector3 gestureBegin;
-        private UnityEngine.Vector3 gestureEnd;
+        private Vector3 gestureBegin;
+        private Vector3 gestureEnd;
 
         public DragGesture(Vector3 beginPosition)
         {
             gestureBegin = beginPosition;
         }
 
-        public void addPosition(UnityEngine.Vector3 position)
+        public void addPosition(Vector3 position)
         {
             gestureEnd = position;
         }
 
-        public UnityEngine.Vector3 delta => gestureEnd - gestureBegin;
+        public Vector3 delta => gestureEnd - gestureBegin;
 
         public override string ToString()
         {

@@ -52,13 +52,13 @@ public class GameCharacterPresenter : IGameCharacterPresenter, IPresenter<IGameC
 
 	public void Unbind(IGameCharacterView view) {
 		View = null;
-		((IDisposable)SwitchCharacterBus).Dispose ();
-		((IDisposable)_blocksExecutionBus).Dispose ();
-		((IDisposable)_characterMovementBus).Dispose ();
+		SwitchCharacterBus.Dispose ();
+		_blocksExecutionBus.Dispose ();
+		_characterMovementBus.Dispose ();
 		_finishEvents.Dispose ();
 		_characterFirstMove.Dispose();
 		_loadCurrentLevel.Dispose ();
-		((IDisposable)_unlockObstacleBus).Dispose ();
+		_unlockObstacleBus.Dispose ();
 		_showVictory.Dispose ();
 	}
 		

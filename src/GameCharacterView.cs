@@ -378,11 +378,11 @@ public class GameCharacterView : MonoBehaviourView, IGameCharacterView, IAnimati
         Vector3 initialPosition = transform.localPosition;
         float initialTime = Time.time;
         
-        float jumpTime = currentAnimInfo.walkTime * (1 - (currentAnimInfo.walkStartTimeOffset + currentAnimInfo.walkEndTimeOffset));
+        float walkTime = currentAnimInfo.walkTime * (1 - (currentAnimInfo.walkStartTimeOffset + currentAnimInfo.walkEndTimeOffset));
 
         while (Vector3.Distance(transform.localPosition, targetPosition) > 0.01f)
         {
-            transform.localPosition = Vector3.Lerp(initialPosition, targetPosition, (Time.time - initialTime) / jumpTime);
+            transform.localPosition = Vector3.Lerp(initialPosition, targetPosition, (Time.time - initialTime) / walkTime);
             yield return null;
         }
 
@@ -400,10 +400,10 @@ public class GameCharacterView : MonoBehaviourView, IGameCharacterView, IAnimati
         Vector3 initialPosition = transform.localPosition;
         float initialTime = Time.time;
         
-        float jumpTime = currentAnimInfo.walkTime * (1 - (currentAnimInfo.walkStartTimeOffset + currentAnimInfo.walkEndTimeOffset));
+        float walkTime = currentAnimInfo.walkTime * (1 - (currentAnimInfo.walkStartTimeOffset + currentAnimInfo.walkEndTimeOffset));
 
         while (Vector3.Distance(transform.localPosition, targetPosition) > 0.01f) {
-            transform.localPosition = Vector3.Lerp(initialPosition, targetPosition, (Time.time - initialTime) / jumpTime);
+            transform.localPosition = Vector3.Lerp(initialPosition, targetPosition, (Time.time - initialTime) / walkTime);
             yield return null;
         }
 
@@ -461,7 +461,6 @@ public class GameCharacterView : MonoBehaviourView, IGameCharacterView, IAnimati
     }
 
     IEnumerator ShortcutToWorldPosition(Vector3 targetPosition, Action callback) {
-        Vector3 initialPosition = transform.localPosition;
         yield return new WaitForSeconds(currentAnimInfo.timeToShortcutToTarget * currentAnimInfo.startShortcutOffset);
         
         transform.localPosition = targetPosition;

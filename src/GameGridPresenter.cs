@@ -65,8 +65,7 @@ public class GameGridPresenter : IGameGridPresenter
         if (columns * lines > 0)
         {
             view.PositionCharacter(currentCharacter, level.characterLine, -1);
-            var levelIndex = level.levelIndex;
-            view.PositionGoal(levelIndex, level.goalLine, columns);
+            view.PositionGoal(level.levelIndex, level.goalLine, columns);
         }
 
         currentLevel = level;

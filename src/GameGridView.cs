@@ -93,11 +93,11 @@ public class GameGridView : MonoBehaviourView, IGameGridView
         totemHolder = Instantiate(totemHolderPrefab);
     }
 
-    public void AssembleTerrainPath(int x, int z, TerrainItem type)
+    public void AssembleTerrainPath(int x, int z, TerrainItem terrainItem)
     {
-        if (!TerrainType.BLOCKED.Equals(type.type))
+        if (!TerrainType.BLOCKED.Equals(terrainItem.type))
         {
-            GameObject blockPrefab = islandPrefabs[type.island];
+            GameObject blockPrefab = islandPrefabs[terrainItem.island];
             terrain[x, z] = InstantiateAtPosition(blockPrefab, new Vector3(x, 0, -z));
             if (terrain[x, z].GetComponentInChildren<MeshRenderer>() != null)
             {
@@ -112,10 +112,10 @@ public class GameGridView : MonoBehaviourView, IGameGridView
 
     GameObject InstantiateAtPosition(GameObject blockPrefab, Vector3 position, Transform parentTransform = null)
     {
-        var obj = Instantiate(blockPrefab);
-        obj.transform.SetParent(parentTransform == null ? transform : parentTransform, false);
-        obj.transform.localPosition = position;
-        return obj;
+        var instance = Instantiate(blockPrefab);
+        instance.transform.SetParent(parentTransform == null ? transform : parentTransform, false);
+        instance.transform.localPosition = position;
+        return instance;
     }
 
     public void ShowErrorMapGeneration(Exception error)
@@ -214,8 +214,7 @@ public class GameGridView : MonoBehaviourView, IGameGridView
 
     public virtual void OnDrawGizmos()
     {
-        var matrix = Matrix4x4.TRS(transform.position, transform.rotation, transform.lossyScale);
-        Gizmos.matrix = matrix;
+        Gizmos.matrix = Matrix4x4.TRS(transform.position, transform.rotation, transform.lossyScale);
 
         var sceneIndex = int.Parse(SceneManager.GetActiveScene().name.Remove(0, 5));
         var loadLevel = injector.LoadLevel;

@@ -15,8 +15,8 @@ public class GamePresenter : IGamePresenter
     private readonly ShowMessage _showMessage;
     private readonly StartTutorial _startTutorial;
     private readonly SwitchPlayButtonState _switchPlayButtonState;
-    private readonly IBusConnection<List<CharacterMovement>> _subscribeQueueExecution;
-    private readonly IBusConnection<CharacterMovement> _subscribeCommands;
+    private readonly IBusConnection<List<CharacterMovement>> _movementExecutionQueueBus;
+    private readonly IBusConnection<CharacterMovement> _movementUnderExecutionBus;
     private readonly IBusConnection<List<CharacterMovement>> _startOverTheShoulderCameraMoveBus;
     private bool _firstBackPressed;
     private List<CharacterMovement> _characterMovementList;
@@ -25,19 +25,19 @@ public class GamePresenter : IGamePresenter
     private bool _cameraCanBeDragged;
     public bool IsAnimationRunning;
     private bool _isOnEditMode;
-    private int _currentLevel;
+    private int _currentLevelIndex;
 
     public GamePresenter(IInjector injector, int backInterval, INavigator navigator, ICommandLineView commandLine)
     {
         _showMessage = injector.ShowMessage;
         _logEvent = injector.LogEvent;
         _loadCurrentLevel = injector.LoadCurrentLevel;
-        _subscribeCommands = injector.MovementUnderExecutionBus;
+        _movementUnderExecutionBus = injector.MovementUnderExecutionBus;
         _startTutorial = injector.StartDragBlockTutorial;
         _switchPlayButtonState = injector.PlayButtonSwitch;
         _startOverTheShoulderCameraMoveBus = injector.StartOverTheShoulderCameraMovementBus;
         _finishEvents = injector.FinishEvents;
-        _subscribeQueueExecution = injector.MovementExecutionQueueBus;
+        _movementExecutionQueueBus = injector.MovementExecutionQueueBus;
         _backInterval = backInterval;
         _navigator = navigator;
         _commandLine = commandLine;
@@ -47,7 +47,7 @@ public class GamePresenter : IGamePresenter
     {
         _view = view;
 
-		_subscribeCommands.Subscribe(Observer.Create<CharacterMovement>(OnCommandExecuted));
+		_movementUnderExecutionBus.Subscribe(Observer.Create<CharacterMovement>(OnCommandExecuted));
         _startOverTheShoulderCameraMoveBus.Subscribe(Observer.Create<List<CharacterMovement>>(OnCommandLineExecuted));
 
 		_cameraCanBeDragged = false;
@@ -61,13 +61,13 @@ public class GamePresenter : IGamePresenter
     public void Unbind(IGameView view)
     {
         _loadCurrentLevel.Dispose();
-        _subscribeCommands.Dispose();
+        _movementUnderExecutionBus.Dispose();
         _showMessage.Dispose();
         _startTutorial.Dispose();
         _logEvent.Dispose();
         _startOverTheShoulderCameraMoveBus.Dispose();
         _finishEvents.Dispose();
-        _subscribeQueueExecution.Dispose();
+        _movementExecutionQueueBus.Dispose();
         _switchPlayButtonState.Dispose();
         _view = null;
     }
@@ -100,7 +100,7 @@ public class GamePresenter : IGamePresenter
         if (blockTypeExecuted.Command == Command.WIN)
         {
             _logEvent.Run(new AnalyticsEvent.Builder(AnalyticsEvent.LevelWonEvent)
-                .AddInfo(AnalyticsEvent.LevelInfo, _currentLevel)
+                .AddInfo(AnalyticsEvent.LevelInfo, _currentLevelIndex)
                 .Build());
             _firstBackPressed = true;
             _view.ShowCompletedLevel(OnShowedCompletedLevel);
@@ -108,7 +108,7 @@ public class GamePresenter : IGamePresenter
         else if (blockTypeExecuted.Command == Command.END)
         {
             _logEvent.Run(new AnalyticsEvent.Builder(AnalyticsEvent.LevelLostEvent)
-                .AddInfo(AnalyticsEvent.LevelInfo, _currentLevel)
+                .AddInfo(AnalyticsEvent.LevelInfo, _currentLevelIndex)
                 .Build());
             _cameraCanBeDragged = true;
         }
@@ -127,12 +127,12 @@ public class GamePresenter : IGamePresenter
 
     public void PublishCharacterMovementList()
     {
-      _subscribeQueueExecution.Publish(_characterMovementList);
+      _movementExecutionQueueBus.Publish(_characterMovementList);
     }
 
     public void OnLevelRetrieved(Level currentLevel)
     {
-        _currentLevel = currentLevel.levelIndex;
+        _currentLevelIndex = currentLevel.levelIndex;
         _view.CenterCameraOnGrid(currentLevel.lines, currentLevel.columns);
         IsAnimationRunning = true;
         _view.FocusOnTotem(() => { _view.FocusOnCharacter(() =>

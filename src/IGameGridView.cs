@@ -9,7 +9,7 @@ using System;
 public interface IGameGridView : IView
 {
     void ClearAll();
-    void AssembleTerrainPath(int xPosition, int zPosition, TerrainItem type);
+    void AssembleTerrainPath(int xPosition, int zPosition, TerrainItem terrainItem);
     void ShowErrorMapGeneration(Exception error);
     void PositionCharacter(CharacterType character, int whichLine, int whichColumn);
     void PositionGoal(int levelIndex, int whichLine, int whichColumn);
