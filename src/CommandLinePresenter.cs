@@ -122,15 +122,15 @@ public class CommandLinePresenter: ICommandLinePresenter
         switchPlay.Dispose();
     }
 
-    public void OnCommandExecuted(CharacterMovement blockTypeExecuted)
+    public void OnCommandExecuted(CharacterMovement movement)
     {
-        if(Block.IsLosingCondition(blockTypeExecuted.Command))
+        if(Block.IsLosingCondition(movement.Command))
         {
             forceLock = true;
             commandLineView.UnlockCommandLine();
             commandLineView.ShowCommandLine();
         }
-        else if(blockTypeExecuted.Command == Command.END)
+        else if(movement.Command == Command.END)
         {
             forceLock = false;
             commandLineView.UnlockPlayButton();

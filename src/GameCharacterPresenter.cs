@@ -140,8 +140,8 @@ public class GameCharacterPresenter : IGameCharacterPresenter, IPresenter<IGameC
 		}
 	}
 
-	private void PublishCommandInExecution(CharacterMovement blockTypeExecuted) {
-		_characterMovementBus.Publish(blockTypeExecuted);
+	private void PublishCommandInExecution(CharacterMovement movement) {
+		_characterMovementBus.Publish(movement);
 	}
 
 	private void ExecuteMoveCommand(Direction direction, Position position, Action movementCallback) {

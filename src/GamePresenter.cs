@@ -95,9 +95,9 @@ public class GamePresenter : IGamePresenter
         }
     }
 
-    public void OnCommandExecuted(CharacterMovement blockTypeExecuted)
+    public void OnCommandExecuted(CharacterMovement movement)
     {
-        if (blockTypeExecuted.Command == Command.WIN)
+        if (movement.Command == Command.WIN)
         {
             _logEvent.Run(new AnalyticsEvent.Builder(AnalyticsEvent.LevelWonEvent)
                 .AddInfo(AnalyticsEvent.LevelInfo, _currentLevelIndex)
@@ -105,14 +105,14 @@ public class GamePresenter : IGamePresenter
             _firstBackPressed = true;
             _view.ShowCompletedLevel(OnShowedCompletedLevel);
         }
-        else if (blockTypeExecuted.Command == Command.END)
+        else if (movement.Command == Command.END)
         {
             _logEvent.Run(new AnalyticsEvent.Builder(AnalyticsEvent.LevelLostEvent)
                 .AddInfo(AnalyticsEvent.LevelInfo, _currentLevelIndex)
                 .Build());
             _cameraCanBeDragged = true;
         }
-        else if (Block.IsLosingCondition(blockTypeExecuted.Command))
+        else if (Block.IsLosingCondition(movement.Command))
         {
             _view.FocusOnLevel(() => { });
         }

@@ -1,6 +1,5 @@
 using System;
 using UniRx;
-using Object = System.Object;
 
 public class LoadBuiltLevel : UseCase<Level, LoadBuiltLevel.Size>
 {
@@ -28,16 +27,12 @@ public class LoadBuiltLevel : UseCase<Level, LoadBuiltLevel.Size>
     public override IObservable<Level> BuildUseCase(Size gridSize)
     {
         return gameStateRepository.LoadGameState()
-            .SelectMany(gameState =>
-            {
-                var levelIndex = 108; //BUILDER LEVEL ID
-                return levelRepository.LoadLevel(levelIndex, gameState.CurrentUser);
-            })
+            .SelectMany(gameState => levelRepository.LoadLevel(Level.BUILD_LEVEL_INDEX, gameState.CurrentUser))
             .Catch((BaseException _) => Observable.Return(OnRepositoryError(gridSize)));
     }
 
     public Level OnRepositoryError(Size gridSize)
     {
-        return new Level(gridSize.height, gridSize.width, 2, 2);
+        return new Level(gridSize.height, gridSize.width, Level.CHAR_INIT_POSITION, Level.GOAL_INIT_POSITION);
     }
 }

@@ -79,10 +79,10 @@ public class MovementConditions
         {
             return false;
         }
-        var endWalkingPosition = operations.GetJumpPosition(block.blockType, charPosition, level);
-        return endWalkingPosition.line >= level.lines
-            || endWalkingPosition.line < 0
-            || level.map.Get(endWalkingPosition.line, endWalkingPosition.column).type == TerrainType.BLOCKED;
+        var endJumpPosition = operations.GetJumpPosition(block.blockType, charPosition, level);
+        return endJumpPosition.line >= level.lines
+            || endJumpPosition.line < 0
+            || level.map.Get(endJumpPosition.line, endJumpPosition.column).type == TerrainType.BLOCKED;
     }
 
     public bool IsSinkCondition(Level level, Block block, Position charPosition)
@@ -173,7 +173,7 @@ public class MovementConditions
             return false;
         }
         return AreStartAndEndTerrainTheSameObstacles(startTerrainType, endTerrainType)
-            || IsCorretObstacleWithWrongModifier(endTerrainType, characterType, block.modifier);
+            || IsCorrectObstacleWithWrongModifier(endTerrainType, characterType, block.modifier);
     }
 
     public bool IsWrongAbilityUsedInAnyPlace(Block block, CharacterType charType)
@@ -279,7 +279,7 @@ public class MovementConditions
         return IsCookiObstacle(terrainType) && characterType == CharacterType.COOKI && blockType != BlockType.COOKI_ABILITY;
     }
 
-    bool IsCorretObstacleWithWrongModifier(TerrainType endTerrainType, CharacterType characterType, BlockType blockType)
+    bool IsCorrectObstacleWithWrongModifier(TerrainType endTerrainType, CharacterType characterType, BlockType blockType)
     {
         return IsCrocroObstacleWithWrongModifier(endTerrainType, characterType, blockType)
                 || IsLisaObstacleWithWrongModifier(endTerrainType, characterType, blockType)

@@ -48,7 +48,7 @@ public class MovingBoardPathBehaviour : WalkingPathBehaviour
             transform.position = new Vector3(charTransform.position.x, boardPosition.y, charTransform.position.z);
             yield return null;
         }
-        while (((charTransform.localPosition - targetPosition).magnitude) > 0.1f);
+        while ((charTransform.localPosition - targetPosition).magnitude > 0.1f);
     }
 
     IEnumerator ReturnToInitialPositionCoroutine(float delay)

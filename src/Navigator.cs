@@ -2,7 +2,7 @@
  * Maps navigation requests to scene names and loads them behind a closing transition. The
  * transition coroutine runs first, and the scene loads or activates when it completes. A scene can
  * be preloaded with activation held back, and the next navigation then only releases that load.
- * Each Navigator accepts a single navigation: hasTransitionHappened blocks every later request.
+ * Each Navigator accepts a single navigation: canNavigate turns false and blocks every later request.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,7 +21,7 @@ public class Navigator : INavigator
 	private AsyncOperation asyncLoad;
 	private IPluginWrapper pluginWrapper;
 	
-	private bool hasTransitionHappened = true;
+	private bool canNavigate = true;
 	
 	public Navigator (IPluginWrapper pluginWrapper, ICloseTransition transition)
 	{	
@@ -96,7 +96,7 @@ public class Navigator : INavigator
 
 	private void LoadSceneOnCloseTransitionEnd(string scene)
 	{
-		if (!hasTransitionHappened)
+		if (!canNavigate)
 		{
 			return;
 		}
@@ -106,7 +106,7 @@ public class Navigator : INavigator
 		var observer = asyncLoad != null ? Observer.Create<Unit>(_ => asyncLoad.allowSceneActivation = true) : Observer.Create<Unit>(_ => SceneManager.LoadScene(scene));
 		
 		Observable.FromCoroutine(transition.Execute).Subscribe(observer);
-		hasTransitionHappened = false;
+		canNavigate = false;
 	}
 
 	public void PreLoadScene(string sceneName)

@@ -14,13 +14,11 @@ public class PlayerPrefsWrapper : IDatabaseWrapper {
     }
 
     public bool GetBool (string key) {
-        int scoreAux = GetInt (key);
-        return scoreAux == 1 ? true : false;
+        return GetInt (key) == 1;
     }
 
     public void SetBool (string key, bool value) {
-        int newScore = value ? 1 : 0;
-        SetInt (key, newScore);
+        SetInt (key, value ? 1 : 0);
     }
 
     public void Set<T> (string key, T value) {

@@ -152,7 +152,7 @@ public class QualityAdjustment : MonoBehaviour, IQualityAdjustment
 
         var planarReflection = planarReflectionType != null ? FindObjectOfType( planarReflectionType ) : null;
         var specular = specularLightingType != null ? FindObjectOfType( specularLightingType ) : null;
-        var tile = waterTileType != null ? FindObjectsOfType( waterTileType ) : null;
+        var tiles = waterTileType != null ? FindObjectsOfType( waterTileType ) : null;
 
         if ( planarReflection is MonoBehaviour )
         {
@@ -164,13 +164,13 @@ public class QualityAdjustment : MonoBehaviour, IQualityAdjustment
             scripts.Add( (MonoBehaviour)specular );
         }
 
-        if ( tile != null )
+        if ( tiles != null )
         {
-            foreach ( var s in tile )
+            foreach ( var waterTile in tiles )
             {
-                if ( s is MonoBehaviour )
+                if ( waterTile is MonoBehaviour )
                 {
-                    scripts.Add( (MonoBehaviour)s );
+                    scripts.Add( (MonoBehaviour)waterTile );
                 }
             }
         }

@@ -9,16 +9,16 @@ public class SaveBuiltLevel : UseCase<Level, Level>
     public const int INDEX_AFTER_FINAL_LEVEL = -1;
 
     private ILevelRepository regularLevelRepository;
-    private IBuiltLevelRepository levelRepository;
+    private IBuiltLevelRepository builtLevelRepository;
     private IGameStateRepository gameStateRepository;
 
     public SaveBuiltLevel(
         ILevelRepository regularLevelRepository,
-        IBuiltLevelRepository levelRepository,
+        IBuiltLevelRepository builtLevelRepository,
         IGameStateRepository gameStateRepository)
     {
         this.regularLevelRepository = regularLevelRepository;
-        this.levelRepository = levelRepository;
+        this.builtLevelRepository = builtLevelRepository;
         this.gameStateRepository = gameStateRepository;
     }
 
@@ -27,8 +27,8 @@ public class SaveBuiltLevel : UseCase<Level, Level>
         return gameStateRepository.LoadGameState()
             .Do(gameState => { UpdateLevelContent(gameState, parameter); })
             .Do(_ => { regularLevelRepository.SetLevelOnMemory(parameter); })
-            .Do(_ => { parameter.levelIndex = 108; })
-            .SelectMany(gameState => levelRepository.SaveLevel(parameter, gameState.CurrentUser));
+            .Do(_ => { parameter.levelIndex = Level.BUILD_LEVEL_INDEX; })
+            .SelectMany(gameState => builtLevelRepository.SaveLevel(parameter, gameState.CurrentUser));
     }
 
     private Level UpdateLevelContent(GameState gameState, Level level)

@@ -18,6 +18,6 @@ public class SetBuilderState : UseCase<bool, BuilderState>
 
     public bool ShouldUpdateBuilder(int levelIndex)
     {
-        return ((levelIndex == 1 || levelIndex == 14 || levelIndex == 26));
+        return levelIndex == 1 || levelIndex == 14 || levelIndex == 26;
     }
 }

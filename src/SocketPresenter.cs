@@ -101,18 +101,18 @@ public class SocketPresenter: ISocketPresenter, ISocket
         view.SetHighlightActivation(false);
     }
 
-    public void OnCommandExecuted(CharacterMovement blockTypeExecuted)
+    public void OnCommandExecuted(CharacterMovement movement)
     {
-        if(blockTypeExecuted.ExecutionIndex == this.socket.index && blockTypeExecuted.Command != Command.LOST)
+        if(movement.ExecutionIndex == this.socket.index && movement.Command != Command.LOST)
         {
-            if(Block.IsLosingCondition(blockTypeExecuted.Command))
+            if(Block.IsLosingCondition(movement.Command))
             {
                 this.view.HighlightOnError(true);
                 var transform = new BasicTransform();
                 transform.transform = this.view.GetBouncingBallTransform();
                 this.socketUnderExecutionTransform.Publish(transform);
             }
-            else if(blockTypeExecuted.Command != Command.WIN)
+            else if(movement.Command != Command.WIN)
             {
                 this.view.HighlightOnPlay(true);
                 var transform = new BasicTransform();
@@ -130,8 +130,8 @@ public class SocketPresenter: ISocketPresenter, ISocket
         LogEvent(AnalyticsEvent.BlockReorderedEvent, blockView.BlockType ,this.socket.index);
     }
 
-    private void LogEvent(UniRx.Tuple<string, int> whichEvent, BlockType block, int socket)
+    private void LogEvent(UniRx.Tuple<string, int> whichEvent, BlockType block, int socketIndex)
     {
-        this.logEvent.Run(new AnalyticsEvent.Builder(whichEvent).AddInfo(AnalyticsEvent.BlockInfo, block).AddInfo(AnalyticsEvent.SocketInfo, socket).Build());
+        this.logEvent.Run(new AnalyticsEvent.Builder(whichEvent).AddInfo(AnalyticsEvent.BlockInfo, block).AddInfo(AnalyticsEvent.SocketInfo, socketIndex).Build());
     }
 }
