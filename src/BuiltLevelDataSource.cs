@@ -44,8 +44,8 @@ public class BuiltLevelDataSource : IBuiltLevelDataSource
         return Observable.Return(hasKey);
     }
 
-    public string GetKey(int id, int level)
+    public string GetKey(int userId, int levelIndex)
     {
-        return id + baseKey + level;
+        return userId + baseKey + levelIndex;
     }
 }

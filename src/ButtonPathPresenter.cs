@@ -10,7 +10,7 @@ public class ButtonPathPresenter : IButtonPathPresenter
 
     IBusConnection<TerrainType> lowerBridgeBus;
     IBusConnection<TerrainType> raiseBridgeBus;
-    IBusConnection<bool> unlockPlay;
+    IBusConnection<bool> setButtonInteractableBus;
 
     private IButtonPathView view;
     private bool isButtonPressed;
@@ -19,14 +19,14 @@ public class ButtonPathPresenter : IButtonPathPresenter
     {
         lowerBridgeBus = injector.UnlockObstacleBus;
         raiseBridgeBus = injector.LockObstacleBus;
-        unlockPlay = injector.SetCharacterButtonInteractableBus;
+        setButtonInteractableBus = injector.SetCharacterButtonInteractableBus;
         this.terrainType = terrainType;
     }
 
     public void Bind(IButtonPathView view)
     {
         this.view = view;
-        unlockPlay.Subscribe(Observer.Create<bool>(OnCommandLineLockedChanged));
+        setButtonInteractableBus.Subscribe(Observer.Create<bool>(OnButtonsInteractableChanged));
     }
 
     public void NotifyButtonPressed()
@@ -41,16 +41,16 @@ public class ButtonPathPresenter : IButtonPathPresenter
 
     public void Unbind(IButtonPathView view)
     {
-        unlockPlay.Dispose();
+        setButtonInteractableBus.Dispose();
         lowerBridgeBus.Dispose();
         raiseBridgeBus.Dispose();
 
         view = null;
     }
 
-    public void OnCommandLineLockedChanged(bool locked)
+    public void OnButtonsInteractableChanged(bool interactable)
     {
-        if (locked && isButtonPressed)
+        if (interactable && isButtonPressed)
         {
             raiseBridgeBus.Publish(terrainType);
             view.ResetButton();

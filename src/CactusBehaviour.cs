@@ -4,9 +4,8 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
-public class CactusBehaviour : MonoBehaviourView, UnityEngine.EventSystems.IPointerDownHandler
+public class CactusBehaviour : MonoBehaviourView, IPointerDownHandler
 {
     /// <summary>
     /// Hashed once for the whole class, so each press skips the string-to-ID lookup.

@@ -17,7 +17,6 @@ public class CharacterFirstMove : UseCase<CharacterMovement, Level> {
 		var initColumn = -1;
 		var initialPosition = new Position(line, initColumn);
 		var endPosition = new Position(line, ++initColumn);
-		var characterMovement = new CharacterMovement(Command.WALK, Direction.RIGHT, 0, initialPosition, endPosition, TerrainType.PATH);
-		return characterMovement;
+		return new CharacterMovement(Command.WALK, Direction.RIGHT, 0, initialPosition, endPosition, TerrainType.PATH);
 	}
 }

@@ -1,7 +1,3 @@
-using System;
-using UnityEngine;
-using Object = UnityEngine.Object;
-
 public class CharacterMovement
 {
     public readonly static Position NO_POSITION = new Position(-1, -1);
@@ -29,7 +25,7 @@ public class CharacterMovement
 
     public static CharacterMovement EmptyCharacterMovement(Command command)
     {
-        return new CharacterMovement(Command.WALK, Direction.RIGHT, -1, NO_POSITION, NO_POSITION)
+        return new CharacterMovement(Command.WALK, Direction.RIGHT, NO_INDEX, NO_POSITION, NO_POSITION)
             {Command = command};
     }
 

@@ -10,7 +10,7 @@ public class CharacterObstaclePresenter : ICharacterObstaclePresenter
 
     private IBusConnection<TerrainType> unlockObstacleBus;
     private IBusConnection<TerrainType> lockObstacleBus;
-    private IBusConnection<bool> unlockPlay;
+    private IBusConnection<bool> setButtonInteractableBus;
 
     private TerrainType terrainType;
 
@@ -22,7 +22,7 @@ public class CharacterObstaclePresenter : ICharacterObstaclePresenter
         lockObstacleBus = injector.LockObstacleBus;
         this.terrainType = terrainType;
 
-        unlockPlay = injector.SetCharacterButtonInteractableBus;
+        setButtonInteractableBus = injector.SetCharacterButtonInteractableBus;
     }
 
     public void Bind(ICharacterObstacleView view)
@@ -30,14 +30,14 @@ public class CharacterObstaclePresenter : ICharacterObstaclePresenter
         this.view = view;
         unlockObstacleBus.Subscribe(Observer.Create<TerrainType>(OnUnlock));
         lockObstacleBus.Subscribe(Observer.Create<TerrainType>(OnLock));
-        unlockPlay.Subscribe(Observer.Create<bool>(OnCommandLineLockedChanged));
+        setButtonInteractableBus.Subscribe(Observer.Create<bool>(OnButtonsInteractableChanged));
     }
 
     public void Unbind(ICharacterObstacleView view)
     {
         unlockObstacleBus.Dispose();
         lockObstacleBus.Dispose();
-        unlockPlay.Dispose();
+        setButtonInteractableBus.Dispose();
 
         this.view = null;
     }
@@ -69,9 +69,9 @@ public class CharacterObstaclePresenter : ICharacterObstaclePresenter
         }
     }
 
-    public void OnCommandLineLockedChanged(bool locked)
+    public void OnButtonsInteractableChanged(bool interactable)
     {
-        if (locked && isUnlocked)
+        if (interactable && isUnlocked)
         {
             lockObstacleBus.Publish(terrainType);
             view.LockObstacle();

@@ -169,7 +169,7 @@ public class CheatCodeBehaviour : MonoBehaviour
 	{
 		// Issues one finish call per level, from nextLevel through 41 inclusive, and then reloads
 		// the active scene.
-		for(var i  = nextLevel; i<= 41;i++)
+		for(var i  = nextLevel; i<= Totem.NUMBER_OF_TOTEMS;i++)
 			setTotemFinished.Run(Observer.Create<Unit>(unused => loadGameState.Run(Observer.Create<GameState>(_ => { }))), i);
 		
 		SceneManager.LoadScene(SceneManager.GetActiveScene().name);

@@ -25,9 +25,9 @@ public class CheatObjectBehaviour : MonoBehaviour, IPointerDownHandler
 		loadGameState = injector.LoadGameState;
 	}
 	
-	private void OnAllLevelsClicked()
+	private void CompleteAllLevels()
 	{
-		for(var i  = 1; i<= 41;i++)
+		for(var i  = 1; i<= Totem.NUMBER_OF_TOTEMS;i++)
 			setTotemFinished.Run(Observer.Create<Unit>(unused => loadGameState.Run(Observer.Create<GameState>(_ => { }))), i);
 		
 		SceneManager.LoadScene("archipelagov3");
@@ -45,7 +45,7 @@ public class CheatObjectBehaviour : MonoBehaviour, IPointerDownHandler
 		// count past 20.
 		if (clickCount == 20)
 		{
-			OnAllLevelsClicked();
+			CompleteAllLevels();
 		}
 
 		timeCounterCoroutine = StartCoroutine("TimeChecker");

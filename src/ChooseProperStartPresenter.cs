@@ -21,7 +21,7 @@ public class ChooseProperStartPresenter : IPresenter<IChooseProperStartView>
 		
 		loadGameState.Run(Observer.Create<GameState>(gameState =>
 		{
-			if (gameState.GetNextLevel() == -1)
+			if (gameState.GetNextLevel() == GameState.LAST_LEVEL_INDEX)
 			{
 				this.view.StartFinalIntro();
 			}

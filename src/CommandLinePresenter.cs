@@ -155,7 +155,7 @@ public class CommandLinePresenter: ICommandLinePresenter
         {
             blocks[i] = commandLine.sockets[i].currentBlock;
         }
-        publishQueue.Run(obj =>{ },new List<Block>(blocks));
+        publishQueue.Run(unused =>{ },new List<Block>(blocks));
     }
 
     public IEnumerator ReorderCommandLine(int dropPosition, IBlockView blockView)

@@ -179,8 +179,7 @@ public class CommandLineView: MonoBehaviourView, ICommandLineView
                 var cam = Camera.main;
                  
                 Gizmos.color = new Color(1, 0, 0, .3f);
-                var m = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, cam.transform.lossyScale);
-                Gizmos.matrix = m;
+                Gizmos.matrix = Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, cam.transform.lossyScale);
                 // Command Line Area
                 Gizmos.DrawCube(new Vector3(0f, gizmoCommandLineYPos , cam.nearClipPlane + 0.001f), new Vector3(gizmoCommandLineWidth, gizmoCommandLineHeight, 0.0001f));
 

@@ -22,7 +22,7 @@ public class CompleteCurrentLevelWhenWon : UseCase<Unit, object>
                 {
                     // This Level does not have any totem. Lets satisfy the observable
                     // below by returning a value. It will be ignored anyway.
-                    if (error.levelIndex == 108)
+                    if (error.levelIndex == Level.BUILD_LEVEL_INDEX)
                     {
                         return Observable.Return(Unit.Default);
                     }

@@ -22,6 +22,6 @@ public class DisplayIslands : UseCase<Position, Level>
                 .FirstOrDefault()
                 .SelectMany(state => Observable.Interval(TimeSpan.FromMilliseconds(350))
                 .Take(level.columns)   
-                .SelectMany(value => level.map.GetPositions().ToObservable().Where(p => p.column == value)));
+                .SelectMany(column => level.map.GetPositions().ToObservable().Where(p => p.column == column)));
     }
 }
