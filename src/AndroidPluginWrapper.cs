@@ -28,9 +28,9 @@ public class AndroidPluginWrapper : BasePluginWrapper, IAnalyticsProvider
   public override string GetStringFromId(string id)
   {
     var javaClass = new AndroidJavaObject(BRIDGE_PATH);
-    string internationalizedId = javaClass.Call<string>("getInternationalizedString", new object[]{id});
+    string localizedString = javaClass.Call<string>("getInternationalizedString", new object[]{id});
     javaClass.Dispose();
-    return internationalizedId;
+    return localizedString;
   }
 
   public override void DestroyApplication()

@@ -26,13 +26,13 @@ public class ArchipelagoInfo {
     public BuilderState builderState { get; set; }
 
     /// <summary>
-    /// A currentLevel of -1 falls back to 41.
+    /// A currentLevel of LAST_LEVEL_INDEX falls back to the last totem.
     /// </summary>
     public virtual int GetNextValidLevel() {
-        return currentLevel != -1 ? currentLevel : 41;
+        return currentLevel != GameState.LAST_LEVEL_INDEX ? currentLevel : Totem.NUMBER_OF_TOTEMS;
     }
     public virtual bool HasNewLevelToUnlock() {
-        return levelToUnlock != -2;
+        return levelToUnlock != GameState.DONT_HAVE_LEVEL_TO_UNLOCK;
     }
     /// <summary>
     /// True only when a level is waiting to unlock and its totem is a boss level.
@@ -41,20 +41,20 @@ public class ArchipelagoInfo {
         return HasNewLevelToUnlock() && gameState.GetTotemAt(levelToUnlock).IsBossLevel;
     }
     public virtual bool HasClouds() {
-        return currentLevel != -1 && gameState.GetTotemAt(currentLevel).TotemSection < 7;
+        return currentLevel != GameState.LAST_LEVEL_INDEX && gameState.GetTotemAt(currentLevel).TotemSection < Totem.NUMBER_OF_SECTIONS;
     }
     /// <summary>
-    /// The result always lies in 1..7: -1 yields 7, and a totem section of 0 or 9 is clamped to 1
+    /// The result always lies in 1..7: LAST_LEVEL_INDEX yields 7, and a totem section of 0 or 9 is clamped to 1
     /// or 7.
     /// </summary>
     public virtual int GetCurrentSection() {
-        if (currentLevel == -1) {
-            return 7;
+        if (currentLevel == GameState.LAST_LEVEL_INDEX) {
+            return Totem.NUMBER_OF_SECTIONS;
         }
-        return Mathf.Clamp(gameState.GetTotemAt(currentLevel).TotemSection, 1, 7);
+        return Mathf.Clamp(gameState.GetTotemAt(currentLevel).TotemSection, 1, Totem.NUMBER_OF_SECTIONS);
     }
     private bool IsBossLevel() {
-        if (currentLevel == -1) {
+        if (currentLevel == GameState.LAST_LEVEL_INDEX) {
             return false;
         }
 

@@ -64,15 +64,13 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
     /// must already be set and be at least 1.
     /// </summary>
     public void EnableAndMoveFog() {
-        var cachedLocation = GetNextFogLocation(currentSection - 1);
-        fog.transform.position = cachedLocation;
+        fog.transform.position = GetFogLocation(currentSection - 1);
         fog.SetActive(true);
-        StartCoroutine(MoveFogToPosition(GetNextFogLocation(currentSection)));
+        StartCoroutine(MoveFogToPosition(GetFogLocation(currentSection)));
     }
 
     public void MoveAndEnableFog() {
-        var location = GetNextFogLocation(currentSection);
-        fog.transform.position = location;
+        fog.transform.position = GetFogLocation(currentSection);
         fog.SetActive(true);
     }
 
@@ -83,7 +81,7 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
     /// <summary>
     /// Only x changes; the fog keeps its own height and depth.
     /// </summary>
-    public Vector3 GetNextFogLocation(int section) {
+    public Vector3 GetFogLocation(int section) {
         var x = getSectionXPosition(section);
         var y = fog.transform.position.y;
         var z = fog.transform.position.z;
@@ -256,7 +254,7 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
 
     public void ZoomInOnArchipelago() {
         DisableInput();
-        StartCoroutine(AnimateToPosition(fieldOfView, 2));
+        StartCoroutine(AnimateFieldOfView(fieldOfView, 2));
     }
     public void CameraToRestPosition() {
         // A running rotation coroutine is stopped first so two never drive the camera at once; 3.3
@@ -264,7 +262,7 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
         if(cameraMovementCoroutine != null) {
             StopCoroutine(cameraMovementCoroutine);
         }
-        cameraMovementCoroutine = StartCoroutine(MoveCameraToCorrectPosition(originalCameraRotation, 3.3f));
+        cameraMovementCoroutine = StartCoroutine(RotateCameraTo(originalCameraRotation, 3.3f));
     }
     public void RotateCamera(DragGesture gesture) {
         // The tilt coroutine starts once and keeps running, and later calls only update its
@@ -279,7 +277,7 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
     public void ResetCameraRotation() {
         targetGestureRotation = Vector3.zero;
     }
-    private IEnumerator AnimateToPosition(float fieldOfView, float time) {
+    private IEnumerator AnimateFieldOfView(float targetFieldOfView, float time) {
         Camera mainCamera = Camera.main;
         var initialTime = Time.time;
         var percentage = 0f;
@@ -287,23 +285,21 @@ public class ArchipelagoView : MonoBehaviourView, IArchipelagoView, IPointerDown
         // target, and the target is reached once percentage hits 1 after the given time.
         while(percentage < 1) {
             percentage = (Time.time - initialTime) / time;
-            mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, fieldOfView, percentage);
+            mainCamera.fieldOfView = Mathf.Lerp(mainCamera.fieldOfView, targetFieldOfView, percentage);
             yield return null;
         }
     }
 
-    private IEnumerator MoveCameraToCorrectPosition(Quaternion cameraRotation, float time) {
-        Camera mainCamera = Camera.main;
+    private IEnumerator RotateCameraTo(Quaternion targetRotation, float time) {
         var initialTime = Time.time;
         var percentage = 0f;
 
-        var targetCameraRotation = cameraRotation;
         // The last pass lerps with a factor clamped to 1, so the rotation ends exactly at the
         // target.
         while(percentage < 1) {
             percentage = (Time.time - initialTime) / time;
             var softPercentage = Mathf.SmoothStep(0, 1, percentage);
-            cameraGO.transform.rotation = Quaternion.Lerp(cameraGO.transform.rotation, targetCameraRotation, softPercentage);
+            cameraGO.transform.rotation = Quaternion.Lerp(cameraGO.transform.rotation, targetRotation, softPercentage);
             yield return null;
         }
         // Clearing the handle lets the next drag start a fresh tilt coroutine.

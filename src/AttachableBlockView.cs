@@ -126,8 +126,8 @@ public class AttachableBlockView : CommandLineDraggableBehaviour, IAttachableBlo
 
     #region private methods
 
-    private ISocketView GetSocketFromObjectOrParents(GameObject gameObject) {
-        return gameObject == null ? null : gameObject.GetComponentInParent<ISocketView>();
+    private ISocketView GetSocketFromObjectOrParents(GameObject raycastObject) {
+        return raycastObject == null ? null : raycastObject.GetComponentInParent<ISocketView>();
     }
 
     private IBlockSpawnerView GetSpawnerInParent() {

@@ -95,8 +95,8 @@ public class BlockView : CommandLineDraggableBehaviour, IBlockView, IDropHandler
 
     #region private methods
 
-    private ISocketView GetSocketFromObjectOrParents(GameObject gameObject) {
-        return gameObject == null ? null : gameObject.GetComponentInParent<ISocketView>();
+    private ISocketView GetSocketFromObjectOrParents(GameObject raycastObject) {
+        return raycastObject == null ? null : raycastObject.GetComponentInParent<ISocketView>();
     }
 
     private bool IsOverSpacer(GameObject objectRaycasted) {

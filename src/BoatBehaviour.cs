@@ -5,7 +5,6 @@ public class BoatBehaviour : MonoBehaviour, IPointerDownHandler
 {
     public void OnPointerDown(PointerEventData eventData)
     {
-	AudioSource audio = gameObject.GetComponent<AudioSource>();
-        audio.Play();
+        GetComponent<AudioSource>().Play();
     }
 }

@@ -31,9 +31,9 @@ public class BouncingBallView : MonoBehaviourView, IBouncingBallView {
 
     #region IBouncingBallView Implementation
     // changing names because parameter signature with a only object makes it identical
-    public void MoveToTransform(BasicTransform transform) {
+    public void MoveToTransform(BasicTransform target) {
         
-        Transform targetTransform = transform.transform;
+        Transform targetTransform = target.transform;
 
         moveQueue.Enqueue(SmoothMoveBallToTransformPosition(targetTransform, TRAVEL_TIME));
 

@@ -34,7 +34,7 @@ public class BuilderPresenter : IBuilderPresenter
     public void Bind(IBuilderView view)
     {
         _view = view;
-        _loadCharacter.Run(Observer.Create<CharacterType>(LoadCharacter));
+        _loadCharacter.Run(Observer.Create<CharacterType>(OnCharacterLoaded));
         _setBuilderState.Run(Observer.Create<bool>( _ => { }), BuilderState.REGULAR);
 
         _setEditModeAvailable.Run(Observer.Create<object>( _ =>
@@ -52,7 +52,7 @@ public class BuilderPresenter : IBuilderPresenter
         _setEditModeAvailable.Dispose();
     }
 
-    public void LoadCharacter(CharacterType type)
+    public void OnCharacterLoaded(CharacterType type)
     {
         _view.PositionCharacter(type, 0, 0);
     }
@@ -92,7 +92,7 @@ public class BuilderPresenter : IBuilderPresenter
     {
         var height = grid.GetLength(0);
         var width = grid.GetLength(1);
-        var level = new Level(height, width, 2, 2);
+        var level = new Level(height, width, Level.CHAR_INIT_POSITION, Level.GOAL_INIT_POSITION);
 
         for (int i = 0; i < height; i++)
         {
