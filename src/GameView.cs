@@ -165,8 +165,7 @@ public class GameView : MonoBehaviourView, IGameView
         }
         else if (Input.GetMouseButtonDown(0))
         {
-            var pointerOverGameObject = EventSystem.current.IsPointerOverGameObject();
-            if (!pointerOverGameObject)
+            if (!EventSystem.current.IsPointerOverGameObject())
             {
                 Presenter.OnMouseDown(Input.mousePosition);
             }

@@ -10,7 +10,7 @@ public class GetBuilderState : UseCase<BuilderState, Object>
         this.loadGameState = loadGameState;
     }
 
-    public override IObservable<BuilderState> BuildUseCase(Object obj = null)
+    public override IObservable<BuilderState> BuildUseCase(Object unused = null)
     {
         return loadGameState.BuildUseCase()
             .Select(gameState => GetState(gameState));

@@ -14,6 +14,6 @@ public class GetCurrentLevelAndCharacter : UseCase<Tuple<Level, CharacterType>, 
     public override IObservable<Tuple<Level, CharacterType>> BuildUseCase(object unused = null)
     {
         return loadCurrentLevel.BuildUseCase(unused).Zip(loadCharacter.BuildUseCase(unused),
-            (lhs, rhs) => new Tuple<Level, CharacterType>(lhs, rhs));
+            (level, character) => new Tuple<Level, CharacterType>(level, character));
     }
 }

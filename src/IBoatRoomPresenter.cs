@@ -4,6 +4,6 @@
 public interface IBoatRoomPresenter : IPresenter<IBoatRoomView>
 {
     void OnBackToArchipelagoButtonPressed();
-    void OnObjectCliked(string objectName);
+    void OnObjectClicked(string objectName);
     void OnBackToRoomButtonPressed();
 }

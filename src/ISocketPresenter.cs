@@ -16,5 +16,5 @@ public interface ISocketPresenter : IPresenter<ISocketView>, ISocket
 
     void OnBlockReorder(IBlockView blockView);
 
-    void OnAttachableBlockDropped(IAttachableBlockView multiplierView);
+    void OnAttachableBlockDropped(IAttachableBlockView attachableBlockView);
 }

@@ -1,5 +1,5 @@
 /*
- * Totem storage: gets a totem by index and user id, and sets one by id.
+ * Totem storage: gets a totem by index and user id, and sets one by user id.
  */
 using UniRx;
 
@@ -7,5 +7,5 @@ public interface ITotemDataSource
 {
     IObservable<Totem> GetTotem(int totemIndex, int userId);
 
-    IObservable<Totem> SetTotem(int id, Totem totem);
+    IObservable<Totem> SetTotem(int userId, Totem totem);
 }

@@ -47,7 +47,7 @@ public class Level
         socketsCount = MAX_SOCKETS;
     }
 
-    public Level() : this(10, 7, 2, 2)
+    public Level() : this(10, 7, CHAR_INIT_POSITION, GOAL_INIT_POSITION)
     {
         map.SetAll(TerrainType.BLOCKED);
     }

@@ -26,25 +26,25 @@ public class LevelGrid
         }
         return arrayPos;
     }
-    public bool IsValid(int x, int y)
+    public bool IsValid(int line, int column)
     {
-        return x >= 0 && x < lines && y >= 0 && y < columns;
+        return line >= 0 && line < lines && column >= 0 && column < columns;
     }
     public bool IsValid(Position pos)
     {
         return IsValid(pos.line, pos.column);
     }
-    public TerrainItem Get(int x, int y)
+    public TerrainItem Get(int line, int column)
     {
-        return array[XYToI(x, y)];
+        return array[XYToI(line, column)];
     }
     public TerrainItem Get(Position pos)
     {
         return Get(pos.line, pos.column);
     }
-    public void Set(int x, int y, TerrainItem item)
+    public void Set(int line, int column, TerrainItem item)
     {
-        array[XYToI(x, y)] = item;
+        array[XYToI(line, column)] = item;
     }
     public void SetAll(TerrainType type)
     {
@@ -53,9 +53,9 @@ public class LevelGrid
             array[i] = new TerrainItem(type, PathType.FOREST);
         }
     }
-    private int XYToI(int i, int j)
+    private int XYToI(int line, int column)
     {
-        return i * columns + j;
+        return line * columns + column;
     }
     public override int GetHashCode()
     {

@@ -39,9 +39,7 @@ public class LevelMemoryDataSource : ILevelDataSource
             }
             else
             {
-                Level level = levels[levelIndex];
-
-                observer.OnNext(level);
+                observer.OnNext(levels[levelIndex]);
                 observer.OnCompleted();
             }
             return Disposable.Empty;

@@ -12,10 +12,10 @@ public class TotemDatabaseDataSource : ITotemDataSource {
         this.database = database;
     }
 
-    public IObservable<Totem> GetTotem (int levelIndex, int id) {
-        string levelFinishedKey = CreateKey (totemFinishedKey, id, levelIndex);
-        string levelChestKey = CreateKey (chestOpenedKey, id, levelIndex);
-        string levelTimesLoadedKey = CreateKey (timesLoadedKey, id, levelIndex);
+    public IObservable<Totem> GetTotem (int levelIndex, int userId) {
+        string levelFinishedKey = CreateKey (totemFinishedKey, userId, levelIndex);
+        string levelChestKey = CreateKey (chestOpenedKey, userId, levelIndex);
+        string levelTimesLoadedKey = CreateKey (timesLoadedKey, userId, levelIndex);
 
         bool levelFinished;
         bool chestOpened;
@@ -35,11 +35,11 @@ public class TotemDatabaseDataSource : ITotemDataSource {
         return Observable.Return (new Totem (levelIndex, levelFinished, chestOpened, timesLoaded));
     }
 
-    public IObservable<Totem> SetTotem (int id, Totem totem) {
+    public IObservable<Totem> SetTotem (int userId, Totem totem) {
         return Observable.CreateSafe<Totem> ((observer) => {
-            string levelFinishedKey = CreateKey (totemFinishedKey, id, totem.LevelIndex);
-            string levelChestKey = CreateKey (chestOpenedKey, id, totem.LevelIndex);
-            string levelTimesLoadedKey = CreateKey (timesLoadedKey, id, totem.LevelIndex);
+            string levelFinishedKey = CreateKey (totemFinishedKey, userId, totem.LevelIndex);
+            string levelChestKey = CreateKey (chestOpenedKey, userId, totem.LevelIndex);
+            string levelTimesLoadedKey = CreateKey (timesLoadedKey, userId, totem.LevelIndex);
 
             database.SetBool (levelFinishedKey, totem.Finished);
             database.SetBool (levelChestKey, totem.ChestOpened);
@@ -49,8 +49,8 @@ public class TotemDatabaseDataSource : ITotemDataSource {
         });
     }
 
-    private string CreateKey (string baseKey, int id, int level) {
-        return $"{baseKey}{id}_level_{level}";
+    private string CreateKey (string baseKey, int userId, int levelIndex) {
+        return $"{baseKey}{userId}_level_{levelIndex}";
     }
 
     private void CreateEmptyTotem (string keyFinished, string keyOpened, string keyTimesLoaded) {
