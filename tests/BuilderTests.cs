@@ -10,7 +10,7 @@ public class BuilderTests
     }
 
     [Fact]
-    public void J12_TheEditedGridIsSavedReopenedAndPlayedAndItsWinNeedsNoTotem()
+    public void TheEditedGridIsSavedReopenedAndPlayedAndItsWinNeedsNoTotem()
     {
         Host.NewWorld("builder");
         Host.Injector().SetTotemFinished.Run(1); // the map shows the builder once level 1 is finished

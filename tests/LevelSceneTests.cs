@@ -42,7 +42,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J6_IntroThenTheTutorialFillsAllButThePlayersSocket()
+    public void IntroThenTheTutorialFillsAllButThePlayersSocket()
     {
         Host.NewWorld("level5");
         var scene = LevelScene.Build(5);
@@ -77,7 +77,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J7_BlocksIntoSocketsModifiersOntoBlocksSpacersReorderElsewhereRemoves()
+    public void BlocksIntoSocketsModifiersOntoBlocksSpacersReorderElsewhereRemoves()
     {
         Host.NewWorld("level9");
         var scene = LevelScene.Build(9);
@@ -97,7 +97,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J8_PlayWalksFixesTheBridgeTakesTheShortcutAndALossResets()
+    public void PlayWalksFixesTheBridgeTakesTheShortcutAndALossResets()
     {
         Host.NewWorld("level12");
         var scene = LevelScene.Build(12);
@@ -131,7 +131,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J9_AWinFinishesEnablesTheNextSavesAndThePopupLeadsToTheMap()
+    public void AWinFinishesEnablesTheNextSavesAndThePopupLeadsToTheMap()
     {
         Host.NewWorld("level1");
         var scene = LevelScene.Build(1);
@@ -154,7 +154,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J9_AfterTheLastLevelThePopupLeadsToTheFinalStart()
+    public void AfterTheLastLevelThePopupLeadsToTheFinalStart()
     {
         Host.NewWorld("level41");
         var scene = LevelScene.Build(41);
@@ -173,7 +173,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J10_TheButtonCyclesUnlockedCharactersAndSavesTheChoice()
+    public void TheButtonCyclesUnlockedCharactersAndSavesTheChoice()
     {
         Host.NewWorld("level11");
         var scene = LevelScene.Build(11);
@@ -196,7 +196,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J11_EscapeTwiceWithinTheIntervalLeavesToTheMap()
+    public void EscapeTwiceWithinTheIntervalLeavesToTheMap()
     {
         Host.NewWorld("level2");
         LevelScene.Build(2);
@@ -218,7 +218,7 @@ public class LevelSceneTests
     }
 
     [Fact]
-    public void J11_TheSoftBackButtonLeavesAtOnce()
+    public void TheSoftBackButtonLeavesAtOnce()
     {
         Host.NewWorld("level2");
         var scene = LevelScene.Build(2);
